@@ -1,0 +1,56 @@
+using System;
+
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Webkit;
+using Android.Widget;
+
+using Android.Animation;
+using System.Timers;
+using Java.Util;
+using ObtaTia.Helper;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+
+namespace ObtaTia
+{
+    class ButtonEnablingTask : TimerTask
+    {
+        private bool isEnable = false;
+        private ProgressBar pbLoading;
+        private LinearLayout llPatientProcessingButtons;
+        private bool v;
+
+        public ButtonEnablingTask(ProgressBar pbLoading, LinearLayout llPatientProcessingButtons, bool v)
+        {
+            this.pbLoading = pbLoading;
+            this.llPatientProcessingButtons = llPatientProcessingButtons;
+            this.v = v;
+        }
+
+        public override void Run()
+        {
+            try
+            {
+                llPatientProcessingButtons.Visibility = v ? ViewStates.Visible : ViewStates.Invisible;
+                pbLoading.Visibility = !v ? ViewStates.Visible : ViewStates.Invisible;
+            }
+            catch (Exception e)
+            {
+                try
+                {
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                    {
+                        llPatientProcessingButtons.Visibility = v ? ViewStates.Visible : ViewStates.Invisible;
+                        pbLoading.Visibility = !v ? ViewStates.Visible : ViewStates.Invisible;
+                    });
+                }
+                catch (Exception ee)
+                {
+                }
+            }
+        }
+    }
+}
