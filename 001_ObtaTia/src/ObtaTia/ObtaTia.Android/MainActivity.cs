@@ -413,7 +413,7 @@ namespace ObtaTia
             ImageView repeatBtn = addView2.FindViewById<ImageView>(Resource.Id.repeatBtn);
             ButtonSet = ViewSetting.FindViewById<Button>(Resource.Id.buttonset);
             ButtonCheck = ViewSetting.FindViewById<Button>(Resource.Id.Button_Check);
-            ButtonUsers = ViewUsers.FindViewById<Button>(Resource.Id.Usersket);
+            ButtonUsers = ViewUsers.FindViewById<Button>(Resource.Id.ButtonUsers);
             spinner = ViewTransfer.FindViewById<Spinner>(Resource.Id.spinnersr);
             listView = ViewUsers.FindViewById<ListView>(Resource.Id.listViewCustom);
             listView2 = ViewReason.FindViewById<ListView>(Resource.Id.listViewCustom2);
