@@ -83,6 +83,11 @@ namespace Java.Util
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         readonly object runLock = new object();
 
+        public Timer()
+        {
+            AndroidHost.Current?.Track(this);
+        }
+
         public void Schedule(TimerTask task, long delay)
         {
             Start(task, delay, 0);

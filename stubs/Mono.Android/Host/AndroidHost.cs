@@ -27,6 +27,7 @@ namespace Android.Host
     {
         readonly Looper looper;
         readonly List<string> log = new List<string>();
+        readonly List<Java.Util.Timer> timers = new List<Java.Util.Timer>();
         readonly List<(Context context, BroadcastReceiver receiver, IntentFilter filter)> receivers =
             new List<(Context, BroadcastReceiver, IntentFilter)>();
         TextWriter consoleOut;
@@ -175,9 +176,14 @@ namespace Android.Host
             });
         }
 
+        /// <summary>Приложение уходит с экрана, затем процесс кончается: главный поток и таймеры останавливаются.</summary>
         public void Dispose()
         {
+            if (!Ended)
+                Pause();
             looper.Stop();
+            lock (timers)
+                timers.ForEach(t => t.Cancel());
             if (Current == this)
             {
                 Console.SetOut(consoleOut);
@@ -193,6 +199,12 @@ namespace Android.Host
                 action();
             else
                 looper.Enqueue(action);
+        }
+
+        internal void Track(Java.Util.Timer timer)
+        {
+            lock (timers)
+                timers.Add(timer);
         }
 
         internal void Report(string line)

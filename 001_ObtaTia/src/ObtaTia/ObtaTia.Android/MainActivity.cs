@@ -550,6 +550,9 @@ namespace ObtaTia
             onResumeIsDone = true;
 
             IntentFilter intentFilter = new IntentFilter("ru.miralor.SimedEQ");
+            serverReachableBroadcastReceiver = new ServerReachableBroadcastReceiver();
+            serverReachableBroadcastReceiver.ConnectionStatusChanged += ServerReachableBroadcastReceiver_ConnectionStatusChanged;
+            RegisterReceiver(serverReachableBroadcastReceiver, intentFilter);
 
             if (settings != null
                 && (!string.IsNullOrWhiteSpace(settings.guid.ToString())
@@ -563,6 +566,7 @@ namespace ObtaTia
         protected override void OnPause()
         {
             base.OnPause();
+            UnregisterReceiver(serverReachableBroadcastReceiver);
 
             QueueTracker.StopTracking();
         }
