@@ -1,8 +1,6 @@
 // Замена сервера электронной очереди SiMed EQ: заглушка для проверки приложения, а не настоящий сервер.
 using System;
 using System.IO;
-using System.Net;
-using System.Threading;
 
 namespace QueueServer
 {
@@ -30,25 +28,19 @@ namespace QueueServer
                 return 1;
             }
 
-            var stopped = new ManualResetEvent(false);
-            Console.CancelKeyPress += (sender, e) =>
-            {
-                e.Cancel = true;
-                stopped.Set();
-            };
             using (var server = new Server(json, Console.Out))
             {
                 try
                 {
                     server.Start(args[0]);
                 }
-                catch (HttpListenerException e)
+                catch (IOException e)
                 {
                     Console.Error.WriteLine("Не удалось занять адрес " + args[0] + ": " + e.Message);
                     return 1;
                 }
                 Console.WriteLine("Сервер очереди (замена SiMed EQ) слушает " + args[0] + "; остановка — Ctrl+C.");
-                stopped.WaitOne();
+                server.WaitForShutdown();
             }
             Console.WriteLine("Сервер очереди остановлен.");
             return 0;

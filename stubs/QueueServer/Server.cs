@@ -3,9 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
-using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using ObtaTia;
 using ObtaTia.Helper;
@@ -83,8 +87,7 @@ namespace QueueServer
         private readonly List<Ticket> tickets = new List<Ticket>();
         private readonly Dictionary<string, string> workedBy = new Dictionary<string, string>();
         private long transferCounter;
-        private HttpListener listener;
-        private Thread thread;
+        private WebApplication app;
 
         private sealed class UserRecord : UserData
         {
@@ -156,7 +159,7 @@ namespace QueueServer
         }
 
         /// <summary>
-        /// Начинает обслуживать запросы на префиксе (например, http://127.0.0.1:5080/) в фоновом потоке
+        /// Начинает обслуживать запросы на префиксе (например, http://127.0.0.1:5080/) на Kestrel
         /// </summary>
         public void Start(string prefix)
         {
@@ -164,73 +167,50 @@ namespace QueueServer
                 throw new ArgumentException("Допустим только адрес 127.0.0.1 или localhost: " + prefix);
             lock (lifecycle)
             {
-                if (listener != null)
+                if (app != null)
                     throw new InvalidOperationException("Сервер уже запущен.");
-                var l = new HttpListener();
-                l.Prefixes.Add(prefix.EndsWith("/") ? prefix : prefix + "/");
-                l.Start();
-                listener = l;
-                thread = new Thread(() => Serve(l)) { IsBackground = true, Name = "QueueServer" };
-                thread.Start();
+                var builder = WebApplication.CreateSlimBuilder();
+                builder.Logging.ClearProviders();
+                builder.WebHost.UseUrls(prefix);
+                var started = builder.Build();
+                started.Run(Handle);
+                started.StartAsync().GetAwaiter().GetResult();
+                app = started;
             }
         }
 
         /// <summary>
-        /// Закрывает слушатель: соединения больше не принимаются; состояние сохраняется для нового Start
+        /// Закрывает приём соединений; состояние сохраняется для нового Start
         /// </summary>
         public void Stop()
         {
-            HttpListener l;
-            Thread t;
+            WebApplication stopped;
             lock (lifecycle)
             {
-                l = listener;
-                t = thread;
-                listener = null;
-                thread = null;
+                stopped = app;
+                app = null;
             }
-            if (l == null)
+            if (stopped == null)
                 return;
-            l.Close();
-            if (t != Thread.CurrentThread)
-                t.Join(5000);
+            stopped.StopAsync().GetAwaiter().GetResult();
+            stopped.DisposeAsync().AsTask().GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Ждёт остановки сервера (Ctrl+C или SIGTERM)
+        /// </summary>
+        public void WaitForShutdown()
+        {
+            app?.WaitForShutdown();
         }
 
         public void Dispose() => Stop();
 
-        private void Serve(HttpListener l)
+        private async Task Handle(HttpContext context)
         {
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = l.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // слушатель закрыт
-                }
-                try
-                {
-                    Handle(context);
-                }
-                catch (Exception e)
-                {
-                    WriteLog("Ошибка обработки запроса: " + e.Message);
-                }
-            }
-        }
-
-        private void Handle(HttpListenerContext context)
-        {
-            string body;
-            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-            {
-                body = reader.ReadToEnd();
-            }
-            string method = context.Request.HttpMethod;
-            string path = context.Request.Url.AbsolutePath.TrimEnd('/');
+            string body = await new StreamReader(context.Request.Body, Encoding.UTF8).ReadToEndAsync();
+            string method = context.Request.Method;
+            string path = context.Request.Path.Value.TrimEnd('/');
             int status;
             string answer = Answer(method, path.ToLowerInvariant(), body, out status);
 
@@ -240,12 +220,9 @@ namespace QueueServer
                 shown = shown.Substring(0, 120) + "...";
             WriteLog(method + " " + path + " -> " + (status == 200 ? "" : status + " ") + shown);
 
-            byte[] bytes = new UTF8Encoding(false).GetBytes(answer);
             context.Response.StatusCode = status;
             context.Response.ContentType = "text/plain; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            await context.Response.WriteAsync(answer);
         }
 
         private void WriteLog(string line)
