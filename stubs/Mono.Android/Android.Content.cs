@@ -61,10 +61,7 @@ namespace Android.Content
 
         public Intent(string action)
         {
-            Action = action;
         }
-
-        public string Action { get; }
 
         public Intent PutExtra(string name, string value)
         {
@@ -125,7 +122,6 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified = -1,
         Portrait = 1
     }
 }

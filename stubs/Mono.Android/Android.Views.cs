@@ -37,10 +37,6 @@ namespace Android.Views
         Visible = 0
     }
 
-    public interface IViewParent
-    {
-    }
-
     public class View : Java.Lang.Object
     {
         public View(Context context)
@@ -55,18 +51,15 @@ namespace Android.Views
         public bool Selected { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public StatusBarVisibility SystemUiVisibility { get; set; }
-        public IViewParent Parent => ParentGroup;
 
         internal ViewGroup ParentGroup { get; set; }
         internal bool IsAttached { get; private set; }
-        internal Color Background { get; private set; }
 
         public event EventHandler Click;
         public event EventHandler<ViewAttachedToWindowEventArgs> ViewAttachedToWindow;
 
         public void SetBackgroundColor(Color color)
         {
-            Background = color;
         }
 
         public void SetBackgroundResource(int resid)
@@ -134,15 +127,13 @@ namespace Android.Views
         }
     }
 
-    public class ViewGroup : View, IViewParent
+    public class ViewGroup : View
     {
         readonly List<View> children = new List<View>();
 
         public ViewGroup(Context context) : base(context)
         {
         }
-
-        public int ChildCount => children.Count;
 
         internal override IReadOnlyList<View> Children => children.ToArray();
 
@@ -184,12 +175,7 @@ namespace Android.Views
 
             public LayoutParams(int width, int height)
             {
-                Width = width;
-                Height = height;
             }
-
-            public int Width { get; set; }
-            public int Height { get; set; }
         }
 
         public class MarginLayoutParams : LayoutParams

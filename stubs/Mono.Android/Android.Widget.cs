@@ -49,11 +49,8 @@ namespace Android.Widget
         public string Hint { get; set; }
         public float TextSize { get; set; }
         public GravityFlags Gravity { get; set; }
-        internal Color TextColor { get; private set; }
-
         public void SetTextColor(Color color)
         {
-            TextColor = color;
         }
 
         public void SetTextColor(ColorStateList colors)
