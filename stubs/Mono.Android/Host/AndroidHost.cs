@@ -93,10 +93,9 @@ namespace Android.Host
         public void Item(string id, int row) => Input(() =>
         {
             var list = Reach<ListView>(id);
-            var rows = list.Rows();
-            if (row < 0 || row >= rows.Length)
+            if (row < 0 || row >= (list.Adapter?.Count ?? 0))
                 throw new HostInputException(id + " has no row " + row);
-            list.PerformItemClick(rows[row], row);
+            list.PerformItemClick(list.Adapter.GetView(row, null, list), row);
         });
 
         public void Select(string id, int entry) => Input(() =>
