@@ -30,6 +30,10 @@ namespace ObtaTia.Tests
         // Один порт на процесс: трекер очереди, один на процесс, всегда смотрит на сервер текущего теста
         public static readonly string Ip = "127.0.0.1:" + FreePort();
 
+        // Секунды опроса из настроек, как у оператора: вход ждёт ответа Seconds с, прочие запросы 2 * Seconds с.
+        // Сервер в том же процессе делит с приложением пул потоков, и первый вход порой ждёт его около секунды
+        public const int Seconds = 3;
+
         public readonly AndroidHost Host;
         public readonly Server Server;
         readonly string folder = Path.Combine(Path.GetTempPath(), "obtatia-" + System.Guid.NewGuid().ToString("N"));
@@ -39,7 +43,7 @@ namespace ObtaTia.Tests
         {
             Directory.CreateDirectory(Path.Combine(folder, "Documents"));
             if (settings != null)
-                File.WriteAllText(SettingsFile, "<Settings><ip>" + Ip + "</ip><NumberWindow>1</NumberWindow><Seconds>1</Seconds>" + settings + "</Settings>");
+                File.WriteAllText(SettingsFile, "<Settings><ip>" + Ip + "</ip><NumberWindow>1</NumberWindow><Seconds>" + Seconds + "</Seconds>" + settings + "</Settings>");
             Server = new Server(data, TextWriter.Null);
             Server.Start("http://" + Ip + "/");
             Host = AndroidHost.Launch(typeof(MainActivity).Assembly, folder);

@@ -40,7 +40,7 @@ namespace ObtaTia.Tests
             {
                 phone.LogIn();
                 phone.Until(() => phone.Shown("bar"), "экран ожидания");
-                System.Threading.Thread.Sleep(2500);
+                System.Threading.Thread.Sleep(Phone.Seconds * 2500);
                 Assert.True(phone.Shown("bar"));
                 Assert.False(phone.Shown("numberValueTextView"));
                 Assert.False(phone.Logged("vibrate: 210 ms"));

@@ -61,8 +61,8 @@ namespace ObtaTia.Tests
                 Assert.Equal("1", phone.Text("editText3"));
                 phone.Host.Type("editText4", "раз");
                 phone.Host.Tap("buttonset");
-                Assert.Equal("1", phone.Text("editText4"));
-                Assert.Equal(1, new Settings().ReadSetting().Seconds);
+                Assert.Equal(Phone.Seconds.ToString(), phone.Text("editText4"));
+                Assert.Equal(Phone.Seconds, new Settings().ReadSetting().Seconds);
             }
         }
 
