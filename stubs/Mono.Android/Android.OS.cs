@@ -24,10 +24,12 @@ namespace Android.OS
         public class WakeLock : Java.Lang.Object
         {
             readonly string tag;
+            bool referenceCounted = true;
 
             internal WakeLock(string tag)
             {
                 this.tag = tag;
+                AndroidHost.Current?.Track(this);
             }
 
             /// <summary>Счётчик захватов: блокировка держится, пока он больше нуля.</summary>
@@ -35,14 +37,22 @@ namespace Android.OS
 
             public bool IsHeld => Count > 0;
 
+            /// <summary>Без счёта захватов блокировка просто держится или нет, и одно освобождение её снимает.</summary>
+            public void SetReferenceCounted(bool value)
+            {
+                referenceCounted = value;
+            }
+
             public void Acquire()
             {
-                Count++;
+                Count = referenceCounted ? Count + 1 : 1;
             }
 
             public void Release()
             {
-                if (--Count < 0)
+                if (!referenceCounted)
+                    Count = 0;
+                else if (--Count < 0)
                     throw new Java.Lang.Exception("WakeLock under-locked " + tag);
             }
         }
@@ -96,6 +106,7 @@ namespace Android.Media
     public class MediaPlayer : Java.Lang.Object
     {
         readonly string name;
+        bool released;
 
         MediaPlayer(string name)
         {
@@ -107,13 +118,25 @@ namespace Android.Media
             return new MediaPlayer(AppResources.NameOf("raw", resid));
         }
 
+        /// <summary>Звук доигран; приходит в главный поток.</summary>
+        public event EventHandler Completion;
+
         public void SetVolume(float leftVolume, float rightVolume)
         {
         }
 
         public void Start()
         {
+            if (released)
+                throw new Java.Lang.IllegalStateException("MediaPlayer released");
             AndroidHost.Current?.Report("sound: " + name);
+            // Звук-заглушка беззвучен и короток: он доигран сразу
+            AndroidHost.Current?.Post(() => Completion?.Invoke(this, EventArgs.Empty));
+        }
+
+        public void Release()
+        {
+            released = true;
         }
     }
 }

@@ -44,10 +44,32 @@ namespace Android.Views
             Context = context;
         }
 
+        ViewStates visibility;
+        bool enabled = true;
+
         public Context Context { get; }
         public int Id { get; set; }
-        public ViewStates Visibility { get; set; }
-        public bool Enabled { get; set; } = true;
+
+        public ViewStates Visibility
+        {
+            get { return visibility; }
+            set
+            {
+                CheckThread();
+                visibility = value;
+            }
+        }
+
+        public bool Enabled
+        {
+            get { return enabled; }
+            set
+            {
+                CheckThread();
+                enabled = value;
+            }
+        }
+
         public bool Selected { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public StatusBarVisibility SystemUiVisibility { get; set; }
@@ -90,6 +112,13 @@ namespace Android.Views
         }
 
         internal virtual IReadOnlyList<View> Children => Array.Empty<View>();
+
+        /// <summary>Вид в окне меняют только из главного потока, как в Android (ViewRootImpl.checkThread).</summary>
+        internal void CheckThread()
+        {
+            if (IsAttached && AndroidHost.Current?.OnMainThread == false)
+                throw new Java.Lang.Exception("Only the original thread that created a view hierarchy can touch its views.");
+        }
 
         internal virtual void PerformClick()
         {

@@ -45,7 +45,18 @@ namespace Android.Widget
         {
         }
 
-        public string Text { get; set; } = "";
+        string text = "";
+
+        public string Text
+        {
+            get { return text; }
+            set
+            {
+                CheckThread();
+                text = value;
+            }
+        }
+
         public string Hint { get; set; }
         public float TextSize { get; set; }
         public GravityFlags Gravity { get; set; }

@@ -163,6 +163,8 @@ namespace ObtaTia.Tests
             using (var phone = new Phone())
             {
                 phone.BeginService();
+                phone.Host.Tap("ButtonNextWindow");
+                phone.Host.Tap("ButtonBacctr");
                 phone.Host.Tap("ButtonEnd");
                 phone.Host.Item("listViewCustom2", 0);
                 Assert.Equal(1, phone.Ticket("А001").ResultId);
@@ -170,6 +172,7 @@ namespace ObtaTia.Tests
                 Assert.Equal("не работает", phone.Text("textView44"));
                 Assert.Null(phone.Server.WorkedBy("1"));
                 Assert.Equal(TicketState.Waiting, phone.Ticket("А002").State);
+                Assert.False(phone.Host.WakeLockHeld);
             }
         }
 
@@ -237,6 +240,9 @@ namespace ObtaTia.Tests
                 phone.Server.Start("http://" + Phone.Ip + "/");
                 phone.Until(() => phone.Text("Numb") == "А001", "приём восстановлен");
                 Assert.Equal(TicketState.Serving, phone.Ticket("А001").State);
+                phone.Host.Pause();
+                phone.Host.Resume();
+                Assert.Single(phone.Host.Log, l => l == "Попытка восстановления работы");
             }
         }
 
@@ -252,6 +258,10 @@ namespace ObtaTia.Tests
                 phone.Host.Tap("ll_CancelRestoreWorkOnMainView");
                 phone.Until(() => phone.Text("tvNoInternetConnection") == "Восстановление работы отменено.", "отмена");
                 phone.Until(() => phone.Shown("llStartWorkOnMainView"), "можно снова начать работу");
+                phone.Server.Start("http://" + Phone.Ip + "/");
+                phone.Host.Pause();
+                phone.Host.Resume();
+                Assert.False(phone.Logged("Попытка восстановления работы"));
             }
         }
 

@@ -85,10 +85,13 @@ namespace ObtaTia.Tests
             using (var phone = new Phone())
             {
                 phone.Host.Back();
+                phone.Host.Tap("llStart");
+                phone.Host.Back();
                 phone.Host.Tap("llExit");
                 phone.Until(() => phone.Host.Ended, "приложение закрыто");
                 Assert.True(phone.Host.Activity.IsFinishing);
                 Assert.Null(phone.Host.Crash);
+                Assert.False(phone.Host.WakeLockHeld);
             }
         }
     }

@@ -46,10 +46,11 @@ namespace ObtaTia
             {
                 try
                 {
+                    int shownValue = value;
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                     {
                         tv.Visibility = ViewStates.Visible;
-                        tv.Text = "(" + value.ToString() + ")";
+                        tv.Text = "(" + shownValue.ToString() + ")";
                     });
                 }
                 catch (Exception ee)
@@ -62,8 +63,11 @@ namespace ObtaTia
 
         public override bool Cancel()
         {
-            tv.Visibility = ViewStates.Invisible;
-            btn.Enabled = true;
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+            {
+                tv.Visibility = ViewStates.Invisible;
+                btn.Enabled = true;
+            });
             return base.Cancel();
         }
     }

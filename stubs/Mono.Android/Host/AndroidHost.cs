@@ -28,6 +28,7 @@ namespace Android.Host
         readonly Looper looper;
         readonly List<string> log = new List<string>();
         readonly List<Java.Util.Timer> timers = new List<Java.Util.Timer>();
+        readonly List<Android.OS.PowerManager.WakeLock> wakeLocks = new List<Android.OS.PowerManager.WakeLock>();
         readonly List<(Context context, BroadcastReceiver receiver, IntentFilter filter)> receivers =
             new List<(Context, BroadcastReceiver, IntentFilter)>();
         TextWriter consoleOut;
@@ -44,6 +45,12 @@ namespace Android.Host
         public bool Ended { get; private set; }
         public Exception Crash { get; private set; }
         public bool IsConnected => Connectivity.IsConnected;
+
+        /// <summary>Держит ли приложение хоть одну блокировку сна (экран не гаснет).</summary>
+        public bool WakeLockHeld
+        {
+            get { lock (wakeLocks) return wakeLocks.Any(w => w.IsHeld); }
+        }
 
         /// <summary>Каждая строка журнала, в момент появления: вывод приложения в консоль, toast, вибрация, звук.</summary>
         public event Action<string> Output;
@@ -200,10 +207,18 @@ namespace Android.Host
                 looper.Enqueue(action);
         }
 
+        internal bool OnMainThread => looper.IsCurrent;
+
         internal void Track(Java.Util.Timer timer)
         {
             lock (timers)
                 timers.Add(timer);
+        }
+
+        internal void Track(Android.OS.PowerManager.WakeLock wakeLock)
+        {
+            lock (wakeLocks)
+                wakeLocks.Add(wakeLock);
         }
 
         internal void Report(string line)

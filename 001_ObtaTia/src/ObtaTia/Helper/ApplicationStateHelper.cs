@@ -44,6 +44,7 @@ namespace ObtaTia.Helper
             if (isConnected)
                 QueueTracker.Start();
             else QueueTracker.Stop();
+            IsServerConnected = isConnected;
             if (!IsInternetConnected)
             {
                 IsServerConnected = false;

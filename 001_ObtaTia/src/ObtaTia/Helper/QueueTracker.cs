@@ -220,12 +220,12 @@ namespace ObtaTia.Helper
                     var transportedJson = data.ToJson();
                     var bytes = Encoding.UTF8.GetBytes(transportedJson);
                     webRequest.ContentLength = bytes.Length;
-                    var stream = await webRequest.GetRequestStreamAsync();
-                    stream.Write(bytes, 0, bytes.Length);
-                    stream.Close();
-                    var response = await webRequest.GetResponseAsync();
-                    var reader = new StreamReader(response.GetResponseStream());
-                    string answer = reader.ReadToEnd();
+                    using (var stream = await webRequest.GetRequestStreamAsync())
+                        stream.Write(bytes, 0, bytes.Length);
+                    string answer;
+                    using (var response = await webRequest.GetResponseAsync())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        answer = reader.ReadToEnd();
 
                     var clientsCountResponse = ClientsCountResponse.FromJson(answer);
                     OnClientsCountChanged?.Invoke(clientsCountResponse.ClientsCount);

@@ -26,7 +26,7 @@ namespace ObtaTia.Helper
                 ip = intent.GetStringExtra("ip");
 
             if (intent.HasExtra("guid"))
-                guid = new Guid(intent.GetStringExtra("guid"));
+                Guid.TryParse(intent.GetStringExtra("guid"), out guid);
             
             if(!isQueryExecution)
                 CheckServerReachable();
@@ -50,9 +50,9 @@ namespace ObtaTia.Helper
                 stream.Write(bytes, 0, bytes.Length);
                 stream.Close();
                 // считываем ответ
-                var response = request.GetResponse();
-                var reader = new StreamReader(response.GetResponseStream());
-                answer = reader.ReadToEnd();
+                using (var response = request.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                    answer = reader.ReadToEnd();
             }
             catch (WebException)
             {

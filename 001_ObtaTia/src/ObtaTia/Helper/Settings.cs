@@ -82,11 +82,13 @@ namespace ObtaTia.Helper
                 String folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
                 String file = System.IO.Path.Combine(folder, "SettingsApp31.xml");
                 var serializer = new XmlSerializer(typeof(Settings));
-                Stream reader = new FileStream(file, FileMode.Open);
-                Settings setting = new Settings();
-                setting = (Settings)serializer.Deserialize(reader);
-                reader.Close();
-                return setting;
+                using (Stream reader = new FileStream(file, FileMode.Open))
+                {
+                    Settings setting = new Settings();
+                    setting = (Settings)serializer.Deserialize(reader);
+                    reader.Close();
+                    return setting;
+                }
             }
             catch (System.Exception)
             {

@@ -214,6 +214,7 @@ namespace ObtaTia
 
             _powerManager = (PowerManager)GetSystemService(PowerService);
             sWakeLock = _powerManager.NewWakeLock(WakeLockFlags.ScreenBright, "MyTag");
+            sWakeLock.SetReferenceCounted(false);
 
             client = new Client();
             durationTimer = new Java.Util.Timer();
@@ -535,6 +536,7 @@ namespace ObtaTia
         private void LlExit_Click(object sender, EventArgs e)
         {
             isServerReachableCanceled = true;
+            sWakeLock.Release();
             Finish();
         }
 
@@ -789,6 +791,7 @@ namespace ObtaTia
                             {
                                 Android.Media.MediaPlayer mediaPlayer = Android.Media.MediaPlayer.Create(this, Resource.Raw.rss);
                                 mediaPlayer.SetVolume(300, 300);
+                                mediaPlayer.Completion += (s, e) => mediaPlayer.Release();
                                 mediaPlayer.Start();
                             }
 
@@ -1646,6 +1649,7 @@ namespace ObtaTia
                             }
 
                             textViewLogin.Gravity = GravityFlags.Center;
+                            listView2.ItemClick -= ListView2_ItemClick;
                             listView2.ItemClick += ListView2_ItemClick;
                             listView2.Adapter = new CusotmListAdapter(this, list12);
                         }
@@ -2500,6 +2504,7 @@ namespace ObtaTia
             ll_CancelRestoreWorkOnMainView.Visibility = ViewStates.Visible;
 
             //Устанавливаем обработчик события на возобновления проверки доступности сервера
+            ConnectionRestoredEvent -= Dl1;
             ConnectionRestoredEvent += Dl1;
 
             //Запускаем асинхронную пока она не выполняется, либо не станет True значение isServerReachable
@@ -2520,6 +2525,7 @@ namespace ObtaTia
                 //если нажата кнопка отмена, то соединение не было восстановлено
                 if (isServerReachableCanceled)
                 {
+                    ConnectionRestoredEvent -= Dl1;
                     isServerReachableCanceled = false;//снимаем выделения отмены, так как сам процесс завершен
                     ShowMessageOnErrorView("Восстановление работы отменено.");
 
@@ -2557,6 +2563,8 @@ namespace ObtaTia
 
         private void Dl1()
         {
+            //Работа восстанавливается один раз: снимаем обработчик
+            ConnectionRestoredEvent -= Dl1;
             Console.WriteLine("Попытка восстановления работы");
             ShowMessageOnErrorView("Восстановление работы...");
             llStartWorkOnMainView.Enabled = false;
@@ -2608,9 +2616,9 @@ namespace ObtaTia
             Console.WriteLine(serverIP + " Connection changed: " + isConnected.ToString());
             mApplicationStateHelper.ServerConnectionChanged(isConnected, "");
 
-            //Если событие зарегистрировано и существует, и соединение было восстановлено
+            //Если событие зарегистрировано и существует, и соединение было восстановлено (в потоке UI: проверка идёт и из фоновой задачи)
             if (isConnected)
-                ConnectionRestoredEvent?.Invoke();
+                RunOnUiThread(() => ConnectionRestoredEvent?.Invoke());
         }
 
         private class OnSpinnerClickListener : Java.Lang.Object, View.IOnClickListener
