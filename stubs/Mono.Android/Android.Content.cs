@@ -43,9 +43,10 @@ namespace Android.Content
             return new Res.ColorStateList();
         }
 
-        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        /// <summary>Приёмник получает broadcast только от отправителя с этим разрешением.</summary>
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, string broadcastPermission, Handler scheduler)
         {
-            AndroidHost.Current?.Register(this, receiver, filter);
+            AndroidHost.Current?.Register(this, receiver, filter, broadcastPermission);
             return null;
         }
 
@@ -99,6 +100,7 @@ namespace Android.Content
     public sealed class BroadcastReceiverAttribute : Attribute
     {
         public bool Enabled { get; set; }
+        public string Permission { get; set; }
     }
 
     public enum DialogButtonType

@@ -9,6 +9,11 @@ namespace Android.OS
     {
     }
 
+    /// <summary>Поток, в котором приёмник получает broadcast; здесь всегда главный.</summary>
+    public class Handler : Java.Lang.Object
+    {
+    }
+
     public enum WakeLockFlags
     {
         ScreenBright = 10

@@ -17,6 +17,8 @@ namespace ObtaTia.Tests
                 Assert.Equal(before + 1, phone.Host.Log.Count(l => l == line));
                 phone.Host.Broadcast("ru.miralor.SimedEQ", new Dictionary<string, string> { { "ip", Phone.Ip }, { "guid", "не GUID" } });
                 Assert.Null(phone.Host.Crash);
+                phone.Host.Broadcast("ru.miralor.SimedEQ", new Dictionary<string, string> { { "ip", Phone.Ip }, { "guid", Phone.Guid } }, fromOtherApp: true);
+                Assert.Equal(before + 1, phone.Host.Log.Count(l => l == line));
                 phone.Host.Pause();
                 phone.Host.Broadcast("ru.miralor.SimedEQ", new Dictionary<string, string> { { "ip", Phone.Ip }, { "guid", Phone.Guid } });
                 Assert.Equal(before + 1, phone.Host.Log.Count(l => l == line));

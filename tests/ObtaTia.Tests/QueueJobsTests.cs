@@ -258,6 +258,7 @@ namespace ObtaTia.Tests
                 phone.Host.Tap("ll_CancelRestoreWorkOnMainView");
                 phone.Until(() => phone.Text("tvNoInternetConnection") == "Восстановление работы отменено.", "отмена");
                 phone.Until(() => phone.Shown("llStartWorkOnMainView"), "можно снова начать работу");
+                Assert.False(phone.Host.WakeLockHeld);
                 phone.Server.Start("http://" + Phone.Ip + "/");
                 phone.Host.Pause();
                 phone.Host.Resume();

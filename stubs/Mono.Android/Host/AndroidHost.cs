@@ -29,8 +29,8 @@ namespace Android.Host
         readonly List<string> log = new List<string>();
         readonly List<Java.Util.Timer> timers = new List<Java.Util.Timer>();
         readonly List<Android.OS.PowerManager.WakeLock> wakeLocks = new List<Android.OS.PowerManager.WakeLock>();
-        readonly List<(Context context, BroadcastReceiver receiver, IntentFilter filter)> receivers =
-            new List<(Context, BroadcastReceiver, IntentFilter)>();
+        readonly List<(Context context, BroadcastReceiver receiver, IntentFilter filter, string permission)> receivers =
+            new List<(Context, BroadcastReceiver, IntentFilter, string)>();
         TextWriter consoleOut;
         AlertDialog dialog;
 
@@ -139,13 +139,17 @@ namespace Android.Host
             Connectivity.Raise();
         });
 
-        public void Broadcast(string action, IDictionary<string, string> extras) => Input(() =>
+        /// <param name="fromOtherApp">
+        /// false: отправитель подписан тем же ключом, что и приложение, и держит его разрешения;
+        /// true: любое другое приложение, без них. Приёмник с разрешением получает только первое.
+        /// </param>
+        public void Broadcast(string action, IDictionary<string, string> extras, bool fromOtherApp = false) => Input(() =>
         {
             var intent = new Intent(action);
             foreach (var extra in extras)
                 intent.PutExtra(extra.Key, extra.Value);
             foreach (var registered in receivers.ToArray())
-                if (registered.filter.Action == action)
+                if (registered.filter.Action == action && (registered.permission == null || !fromOtherApp))
                     registered.receiver.OnReceive(registered.context, intent);
         });
 
@@ -251,9 +255,9 @@ namespace Android.Host
             looper.Stop();
         }
 
-        internal void Register(Context context, BroadcastReceiver receiver, IntentFilter filter)
+        internal void Register(Context context, BroadcastReceiver receiver, IntentFilter filter, string permission)
         {
-            receivers.Add((context, receiver, filter));
+            receivers.Add((context, receiver, filter, permission));
         }
 
         internal void Unregister(BroadcastReceiver receiver)

@@ -8,10 +8,13 @@ using ObtaTia.Helper;
 
 namespace ObtaTia.Helper
 {
-    [BroadcastReceiver(Enabled = true)]
+    [BroadcastReceiver(Enabled = true, Permission = SenderPermission)]
     [IntentFilter(new[] { "ru.miralor.SimedEQ" })]
     public class ServerReachableBroadcastReceiver : BroadcastReceiver
     {
+        // Разрешение уровня signature (AndroidManifest.xml): отправлять могут только приложения того же ключа
+        public const string SenderPermission = "ru.miralor.simedeq.permission.SERVER_REACHABLE";
+
         string ip = "192.168.0.1";
         bool isConnected = false;
         bool oldConnectionValue = false;

@@ -32,6 +32,7 @@ namespace ObtaTia
         System.ComponentModel.IContainer components = null;
 
         Java.Util.Timer durationTimer;
+        Java.Util.Timer buttonsTimer;
         DurationTask durationTimerTask;
         Client client;
         int ScreenHeight, ScreenWidth;
@@ -218,6 +219,7 @@ namespace ObtaTia
 
             client = new Client();
             durationTimer = new Java.Util.Timer();
+            buttonsTimer = new Java.Util.Timer();
 
             linearLayout = FindViewById<LinearLayout>(Resource.Id.linearLayout1);
             LayoutInflater myInflater = (LayoutInflater)this.BaseContext.GetSystemService(Context.LayoutInflaterService);
@@ -499,7 +501,10 @@ namespace ObtaTia
                 stream.Write(data, 0, data.Length);
                 stream.Close();
 
-                var respStr = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                string respStr;
+                using (var response = httpWebRequest.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                    respStr = reader.ReadToEnd();
 
                 if (respStr == "OK")
                 {
@@ -554,7 +559,7 @@ namespace ObtaTia
             IntentFilter intentFilter = new IntentFilter("ru.miralor.SimedEQ");
             serverReachableBroadcastReceiver = new ServerReachableBroadcastReceiver();
             serverReachableBroadcastReceiver.ConnectionStatusChanged += ServerReachableBroadcastReceiver_ConnectionStatusChanged;
-            RegisterReceiver(serverReachableBroadcastReceiver, intentFilter);
+            RegisterReceiver(serverReachableBroadcastReceiver, intentFilter, ServerReachableBroadcastReceiver.SenderPermission, null);
 
             if (settings != null
                 && (!string.IsNullOrWhiteSpace(settings.guid.ToString())
@@ -571,6 +576,15 @@ namespace ObtaTia
             UnregisterReceiver(serverReachableBroadcastReceiver);
 
             QueueTracker.StopTracking();
+        }
+
+        protected override void OnDestroy()
+        {
+            //Снимаем обработчики статических событий и останавливаем таймер кнопок, чтобы закрытое активити не держалось в памяти
+            CrossConnectivity.Current.ConnectivityChanged -= Current_ConnectivityChanged;
+            mApplicationStateHelper.QueueTracker.OnClientsCountChanged -= QueueTracker_OnClientsCountChanged;
+            buttonsTimer.Cancel();
+            base.OnDestroy();
         }
 
         private void ShowWebException(string message)
@@ -761,7 +775,9 @@ namespace ObtaTia
                     var stream = httpWebRequest.GetRequestStream();
                     stream.Write(data, 0, data.Length);
                     stream.Close();
-                    resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                    using (var response = httpWebRequest.GetResponse())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        resp = reader.ReadToEnd();
 
                     if (inActive)
                     {
@@ -803,7 +819,7 @@ namespace ObtaTia
 
                                 if (doRestoreWork)
                                 {
-                                    Java.Util.Timer timerForStartButtons = new Java.Util.Timer();
+                                    Java.Util.Timer timerForStartButtons = buttonsTimer;
                                     pbLoadingStart.Visibility = ViewStates.Visible;
                                     llStartLayoutWithButtons.Visibility = ViewStates.Invisible;
                                     timerForStartButtons.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
@@ -903,7 +919,7 @@ namespace ObtaTia
         {
             linearLayout.AddView(addView);
             string resp;
-            Java.Util.Timer timerForStartButtons = new Java.Util.Timer();
+            Java.Util.Timer timerForStartButtons = buttonsTimer;
             pbLoadingStart.Visibility = ViewStates.Visible;
             llStartLayoutWithButtons.Visibility = ViewStates.Invisible;
             timerForStartButtons.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
@@ -924,7 +940,9 @@ namespace ObtaTia
                 var stream = httpWebRequest.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();
-                resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                using (var response = httpWebRequest.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                    resp = reader.ReadToEnd();
 
                 if (resp == "OK")
                 {
@@ -1069,7 +1087,9 @@ namespace ObtaTia
                         var stream = httpWebRequest.GetRequestStream();
                         stream.Write(data, 0, data.Length);
                         stream.Close();
-                        resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                        using (var response = httpWebRequest.GetResponse())
+                        using (var reader = new StreamReader(response.GetResponseStream()))
+                            resp = reader.ReadToEnd();
 
                         inActive = false;
 
@@ -1284,7 +1304,9 @@ namespace ObtaTia
                     var stream = httpWebRequest.GetRequestStream();
                     stream.Write(data, 0, data.Length);
                     stream.Close();
-                    resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                    using (var response = httpWebRequest.GetResponse())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        resp = reader.ReadToEnd();
 
                     if (resp == "OK")
                     {
@@ -1292,7 +1314,7 @@ namespace ObtaTia
                         linearLayout.AddView(addView2);
 
                         //Устанавливаем timer на разблокирование кнопок 
-                        Java.Util.Timer timerForPatientProcessingButtons = new Java.Util.Timer();
+                        Java.Util.Timer timerForPatientProcessingButtons = buttonsTimer;
                         pbLoading.Visibility = ViewStates.Visible;
                         llPatientProcessingButtons.Visibility = ViewStates.Invisible;
                         //Первый параметр делегат, второй время ожидания в милисекундах (3000)
@@ -1442,7 +1464,10 @@ namespace ObtaTia
                     var stream = httpWebRequest.GetRequestStream();
                     stream.Write(data, 0, data.Length);
                     stream.Close();
-                    string resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                    string resp;
+                    using (var response = httpWebRequest.GetResponse())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        resp = reader.ReadToEnd();
 
                     if (resp != "OK")
                     {
@@ -1545,7 +1570,9 @@ namespace ObtaTia
                 var stream = httpWebRequest.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();
-                resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                using (var response = httpWebRequest.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                    resp = reader.ReadToEnd();
 
                 inActive = true;
                 if (resp == "OK")
@@ -1632,7 +1659,9 @@ namespace ObtaTia
                     var stream = httpWebRequest.GetRequestStream();
                     stream.Write(data, 0, data.Length);
                     stream.Close();
-                    resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                    using (var response = httpWebRequest.GetResponse())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        resp = reader.ReadToEnd();
 
                     if (resp != "OK")
                     {
@@ -1801,7 +1830,9 @@ namespace ObtaTia
                     stream.Write(data, 0, data.Length);
                     stream.Close();
                     string resp = "";
-                    resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                    using (var response = httpWebRequest.GetResponse())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        resp = reader.ReadToEnd();
 
                     string[] vs = resp.Split('[', '\\', '"', ',', '\\', '"');
 
@@ -2104,7 +2135,10 @@ namespace ObtaTia
                     stream.Write(data, 0, data.Length);
                     stream.Close();
 
-                    string resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                    string resp;
+                    using (var response = httpWebRequest.GetResponse())
+                    using (var reader = new StreamReader(response.GetResponseStream()))
+                        resp = reader.ReadToEnd();
                     if (resp == "OK")
                     {
                         Toast.MakeText(this.ApplicationContext, "ПОДКЛЮЧЕНО", ToastLength.Short).Show();
@@ -2118,7 +2152,6 @@ namespace ObtaTia
                 catch (Exception)
                 {
                     Toast.MakeText(this.ApplicationContext, "НЕ УДАЛОСЬ ПОДКЛЮЧИТЬСЯ", ToastLength.Short).Show();
-                    OnDestroy();
                     tik = true;
                 }
             }
@@ -2235,7 +2268,9 @@ namespace ObtaTia
                 stream.Write(data, 0, data.Length);
                 stream.Close();
                 string resp = "";
-                resp = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                using (var response = httpWebRequest.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                    resp = reader.ReadToEnd();
 
                 list12.Clear();
                 list.Clear();
@@ -2421,7 +2456,10 @@ namespace ObtaTia
                 var stream = httpWebRequest.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();
-                String response = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()).ReadToEnd();
+                String response;
+                using (var webResponse = httpWebRequest.GetResponse())
+                using (var reader = new StreamReader(webResponse.GetResponseStream()))
+                    response = reader.ReadToEnd();
                 if (response != "OK")
                 {
                     inActive = false;
@@ -2538,6 +2576,7 @@ namespace ObtaTia
         // обнуление кнопок и статутов в доступные
         private void ExitProc()
         {
+            sWakeLock.Release(); //работа окончена: экран больше не держим
             OnWorkEnd();
             //Выполняем интерфейсные обновления в потоке UI
             RunOnUiThread(() =>
