@@ -1,4 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using QueueServer;
 using Xunit;
 
@@ -165,6 +170,9 @@ namespace ObtaTia.Tests
                 phone.BeginService();
                 phone.Host.Tap("ButtonNextWindow");
                 phone.Host.Tap("ButtonBacctr");
+                phone.Host.Tap("ButtonNextWindow");
+                phone.Host.Select("spinnersr", 0);
+                phone.Host.Tap("ButtonBacctr");
                 phone.Host.Tap("ButtonEnd");
                 phone.Host.Item("listViewCustom2", 0);
                 Assert.Equal(1, phone.Ticket("А001").ResultId);
@@ -243,6 +251,37 @@ namespace ObtaTia.Tests
                 phone.Host.Pause();
                 phone.Host.Resume();
                 Assert.Single(phone.Host.Log, l => l == "Попытка восстановления работы");
+            }
+        }
+
+        [Fact]
+        public void Job16_ServerBackAtFirstCheckRestoresWork()
+        {
+            using (var phone = new Phone())
+            {
+                phone.BeginService();
+                phone.Server.Stop();
+                // Сервер замер: соединения приняты, ответа нет; он оживает, и лишь затем запрос результатов обрывается
+                var stalled = new TcpListener(IPAddress.Loopback, int.Parse(Phone.Ip.Split(':')[1]));
+                stalled.Start();
+                var back = new Thread(() =>
+                {
+                    var held = new List<Socket>();
+                    var buffer = new byte[4096];
+                    for (var request = ""; !request.Contains("getvisitresults");)
+                    {
+                        held.Add(stalled.AcceptSocket());
+                        request = Encoding.UTF8.GetString(buffer, 0, held.Last().Receive(buffer));
+                    }
+                    stalled.Stop();
+                    phone.Server.Start("http://" + Phone.Ip + "/");
+                    held.ForEach(socket => socket.Dispose());
+                });
+                back.Start();
+                phone.Host.Tap("ButtonTransfer");
+                back.Join();
+                Assert.Equal("ОШИБКА", phone.Text("textView43"));
+                phone.Until(() => phone.Text("Numb") == "А001", "приём восстановлен");
             }
         }
 

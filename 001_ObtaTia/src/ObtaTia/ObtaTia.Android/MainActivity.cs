@@ -2545,6 +2545,9 @@ namespace ObtaTia
             ConnectionRestoredEvent -= Dl1;
             ConnectionRestoredEvent += Dl1;
 
+            //Первая проверка с ответом сообщает о сервере, как после возобновления: сервер мог ответить уже на неё
+            onResumeIsDone = true;
+
             //Запускаем асинхронную пока она не выполняется, либо не станет True значение isServerReachable
             Task.Factory.StartNew(() =>
             {
