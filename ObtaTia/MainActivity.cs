@@ -1680,7 +1680,7 @@ namespace ObtaTia
                             textViewLogin.Gravity = GravityFlags.Center;
                             listView2.ItemClick -= ListView2_ItemClick;
                             listView2.ItemClick += ListView2_ItemClick;
-                            listView2.Adapter = new CusotmListAdapter(this, list12);
+                            listView2.Adapter = new CustomListAdapter(this, list12);
                         }
                     }
                 }
@@ -2285,7 +2285,7 @@ namespace ObtaTia
                             list12.Add(item);
                         }
 
-                    CusotmListAdapter customListAdapter = new CusotmListAdapter(this, list12);
+                    CustomListAdapter customListAdapter = new CustomListAdapter(this, list12);
 
                     listView.Adapter = customListAdapter;
                     listView.OnItemClickListener = new MyListener(this); 

@@ -9,25 +9,25 @@ using Java.Lang;
 
 namespace ObtaTia
 {
-	public class CusotmListAdapter : BaseAdapter<UserData>
+	public class CustomListAdapter : BaseAdapter<UserData>
 	{
 
 		Activity context;
 		List<UserData> list;
 
-		public CusotmListAdapter()
+		public CustomListAdapter()
 		{
 
 		}
 
-		public CusotmListAdapter(Activity _context, List<UserData> _list)
+		public CustomListAdapter(Activity _context, List<UserData> _list)
 		{
 			this.context = _context;
 			list = _list;
 
 		}
 
-		public CusotmListAdapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+		public CustomListAdapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
 		{
 		}
 
@@ -54,8 +54,8 @@ namespace ObtaTia
 				view = context.LayoutInflater.Inflate(Resource.Layout.liststyle, parent, false);
 			}
 
-			UserData objBookings = this[position];
-            view.FindViewById<TextView>(Resource.Id.txtFrist).Text = objBookings.Login;
+			UserData item = this[position];
+            view.FindViewById<TextView>(Resource.Id.txtFrist).Text = item.Login;
             view.FindViewById<TextView>(Resource.Id.txtFrist).Gravity = GravityFlags.Center;
 
             return view;
