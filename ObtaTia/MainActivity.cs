@@ -2288,7 +2288,7 @@ namespace ObtaTia
                     CustomListAdapter customListAdapter = new CustomListAdapter(this, list12);
 
                     listView.Adapter = customListAdapter;
-                    listView.OnItemClickListener = new MyListener(this); 
+                    listView.OnItemClickListener = new UserItemClickListener(this); 
                     if (ScreenHeight >= 920)
                     {
                         textViewBar.TextSize = 21;

@@ -13,13 +13,13 @@ using ObtaTia.Helper;
 namespace ObtaTia
 {
     /// <summary>
-    /// Обработка действия при выборе результата
+    /// Обработка действия при выборе пользователя
     /// </summary>
-    public class MyListener : Java.Lang.Object, Android.Widget.AdapterView.IOnItemClickListener
+    public class UserItemClickListener : Java.Lang.Object, Android.Widget.AdapterView.IOnItemClickListener
     {
         MainActivity mainActivity;
         public Button ButtonUsers;
-        public MyListener(MainActivity mainActivity)
+        public UserItemClickListener(MainActivity mainActivity)
         {
             this.mainActivity = mainActivity;
         }
