@@ -13,7 +13,7 @@ namespace ObtaTia.Helper
     public class QueueTracker
     {
         private static QueueTracker _instance;
-        public event ClientClountChangedHandler OnClientsCountChanged;
+        public event ClientsCountChangedHandler OnClientsCountChanged;
 
         private string guid;
         private string ip;
@@ -191,7 +191,7 @@ namespace ObtaTia.Helper
 
         class QueueTimerTask : TimerTask
         {
-            public event ClientClountChangedHandler OnClientsCountChanged;
+            public event ClientsCountChangedHandler OnClientsCountChanged;
             string ip;
             string windowNumber;
             public string GUID { get; private set; }
@@ -242,9 +242,9 @@ namespace ObtaTia.Helper
                 }
             }
 
-            public delegate void ClientClountChangedHandler(int clientsCount);
+            public delegate void ClientsCountChangedHandler(int clientsCount);
         }
 
-        public delegate void ClientClountChangedHandler(int clientsCount, DateTime dateLastUpdate);
+        public delegate void ClientsCountChangedHandler(int clientsCount, DateTime dateLastUpdate);
     }
 }
