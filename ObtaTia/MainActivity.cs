@@ -40,11 +40,11 @@ namespace ObtaTia
         bool Exist;
         string ip = "192.168.0.1";
         Guid guid;
-        View addView,
-            addView2,
-            addView3,
-            addView4,
-            addView5,
+        View ViewNumberCall,
+            ViewPatientProcessing,
+            ViewCall,
+            ViewHome,
+            ViewStart,
             ViewSetting,
             CurrentView,
             ViewTransfer,
@@ -226,11 +226,11 @@ namespace ObtaTia
 
             slideMenuLayout = FindViewById<SlideMenuLayout>(Resource.Id.slideMenuLayout);
 
-            addView = myInflater.Inflate(Resource.Layout.Number_Call, null);
-            addView2 = myInflater.Inflate(Resource.Layout.Patient_Processing, null);
-            addView3 = myInflater.Inflate(Resource.Layout.Call, null);
-            addView4 = myInflater.Inflate(Resource.Layout.Home, null);
-            addView5 = myInflater.Inflate(Resource.Layout.Start, null);
+            ViewNumberCall = myInflater.Inflate(Resource.Layout.Number_Call, null);
+            ViewPatientProcessing = myInflater.Inflate(Resource.Layout.Patient_Processing, null);
+            ViewCall = myInflater.Inflate(Resource.Layout.Call, null);
+            ViewHome = myInflater.Inflate(Resource.Layout.Home, null);
+            ViewStart = myInflater.Inflate(Resource.Layout.Start, null);
             ViewSetting = myInflater.Inflate(Resource.Layout.setting, null);
             ViewTransfer = myInflater.Inflate(Resource.Layout.transfer, null);
             ViewUsers = myInflater.Inflate(Resource.Layout.Users, null);
@@ -240,13 +240,13 @@ namespace ObtaTia
 
             string sdCardPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
-            TextView textView45 = addView5.FindViewById<TextView>(Resource.Id.checkView1);
+            TextView textView45 = ViewStart.FindViewById<TextView>(Resource.Id.checkView1);
 
-            addView5.ViewAttachedToWindow += AddView5_ViewAttachedToWindow;
-            addView4.ViewAttachedToWindow += AddView4_ViewAttachedToWindow;
+            ViewStart.ViewAttachedToWindow += ViewStart_ViewAttachedToWindow;
+            ViewHome.ViewAttachedToWindow += ViewHome_ViewAttachedToWindow;
 
-            linearLayout.AddView(addView5);
-            CurrentView = addView5;
+            linearLayout.AddView(ViewStart);
+            CurrentView = ViewStart;
 
             check1 = ViewSetting.FindViewById<CheckBox>(Resource.Id.checkBox1);
             check22 = ViewSetting.FindViewById<CheckBox>(Resource.Id.checkBox22);
@@ -254,9 +254,9 @@ namespace ObtaTia
             check44 = ViewSetting.FindViewById<CheckBox>(Resource.Id.checkBox44);
             check55 = ViewSetting.FindViewById<CheckBox>(Resource.Id.checkBox55);
 
-            textViewQueueBar1 = addView.FindViewById<TextView>(Resource.Id.QueueWaitingCount);
-            textViewQueueBar2 = addView2.FindViewById<TextView>(Resource.Id.QueueWaitingCount);
-            textViewQueueBar3 = addView3.FindViewById<TextView>(Resource.Id.QueueWaitingCount);
+            textViewQueueBar1 = ViewNumberCall.FindViewById<TextView>(Resource.Id.QueueWaitingCount);
+            textViewQueueBar2 = ViewPatientProcessing.FindViewById<TextView>(Resource.Id.QueueWaitingCount);
+            textViewQueueBar3 = ViewCall.FindViewById<TextView>(Resource.Id.QueueWaitingCount);
 
             llStart = FindViewById<LinearLayout>(Resource.Id.llStart);
             LinearLayout llSettings = FindViewById<LinearLayout>(Resource.Id.llSettings);
@@ -268,9 +268,9 @@ namespace ObtaTia
             mTvUserName = FindViewById<TextView>(Resource.Id.tvUserName);
             mTvApplicationState = FindViewById<TextView>(Resource.Id.tvApplicationState);
 
-            llStartWorkOnMainView = addView4.FindViewById<LinearLayout>(Resource.Id.llStartWorkOnMainView);
-            ll_CancelRestoreWorkOnMainView = addView4.FindViewById<LinearLayout>(Resource.Id.ll_CancelRestoreWorkOnMainView);
-            pbStartWork = addView4.FindViewById<ProgressBar>(Resource.Id.pbStartWork);
+            llStartWorkOnMainView = ViewHome.FindViewById<LinearLayout>(Resource.Id.llStartWorkOnMainView);
+            ll_CancelRestoreWorkOnMainView = ViewHome.FindViewById<LinearLayout>(Resource.Id.ll_CancelRestoreWorkOnMainView);
+            pbStartWork = ViewHome.FindViewById<ProgressBar>(Resource.Id.pbStartWork);
             dateTime = DateTime.MinValue;
 
             CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
@@ -286,21 +286,21 @@ namespace ObtaTia
 
             ScrollView scrollView = ViewSetting.FindViewById<ScrollView>(Resource.Id.scrollView);
 
-            tvDateStart = addView2.FindViewById<TextView>(Resource.Id.tvDateStart);
-            tvDuration = addView2.FindViewById<TextView>(Resource.Id.tvDuration);
+            tvDateStart = ViewPatientProcessing.FindViewById<TextView>(Resource.Id.tvDateStart);
+            tvDuration = ViewPatientProcessing.FindViewById<TextView>(Resource.Id.tvDuration);
 
             textView43 = FindViewById<TextView>(Resource.Id.textView43);
             textView44 = FindViewById<TextView>(Resource.Id.textView44);
 
             choiceCab = ViewTransfer.FindViewById<TextView>(Resource.Id.choiceCab);
 
-            tvNoInternetConnection = addView4.FindViewById<TextView>(Resource.Id.tvNoInternetConnection);
-            tvQueueCountStartView = addView4.FindViewById<TextView>(Resource.Id.tvWaitingCount);
+            tvNoInternetConnection = ViewHome.FindViewById<TextView>(Resource.Id.tvNoInternetConnection);
+            tvQueueCountStartView = ViewHome.FindViewById<TextView>(Resource.Id.tvWaitingCount);
 
-            llPatientProcessingButtons = addView2.FindViewById<LinearLayout>(Resource.Id.llPatientProcessingButtons);
-            pbLoading = addView2.FindViewById<ProgressBar>(Resource.Id.pbLoading);
-            pbLoadingStart = addView.FindViewById<ProgressBar>(Resource.Id.pbLoadingStart);
-            llStartLayoutWithButtons = addView.FindViewById<LinearLayout>(Resource.Id.llStartWithButtons);
+            llPatientProcessingButtons = ViewPatientProcessing.FindViewById<LinearLayout>(Resource.Id.llPatientProcessingButtons);
+            pbLoading = ViewPatientProcessing.FindViewById<ProgressBar>(Resource.Id.pbLoading);
+            pbLoadingStart = ViewNumberCall.FindViewById<ProgressBar>(Resource.Id.pbLoadingStart);
+            llStartLayoutWithButtons = ViewNumberCall.FindViewById<LinearLayout>(Resource.Id.llStartWithButtons);
 
             screenInches = (ScreenWidth / Resources.DisplayMetrics.Xdpi);
             double tmp = (ScreenHeight / Resources.DisplayMetrics.Ydpi);
@@ -372,10 +372,10 @@ namespace ObtaTia
 
             slideMenuLayout.SetBackgroundResource(Resource.Drawable.rec4);
 
-            CurrentView = addView4;
+            CurrentView = ViewHome;
 
             linearLayout.RemoveAllViews();
-            linearLayout.AddView(addView4);
+            linearLayout.AddView(ViewHome);
 
             if (check33.Checked == true)
             {
@@ -386,18 +386,18 @@ namespace ObtaTia
                 textView43.Text = "Кабинет";
             }
 
-            Button CallClient = addView.FindViewById<Button>(Resource.Id.start);
-            Button ClientCome = addView.FindViewById<Button>(Resource.Id.come);
-            Button RefuseClient = addView.FindViewById<Button>(Resource.Id.refuse);
+            Button CallClient = ViewNumberCall.FindViewById<Button>(Resource.Id.start);
+            Button ClientCome = ViewNumberCall.FindViewById<Button>(Resource.Id.come);
+            Button RefuseClient = ViewNumberCall.FindViewById<Button>(Resource.Id.refuse);
             editText = ViewSetting.FindViewById<EditText>(Resource.Id.editText1);
             editText2 = ViewSetting.FindViewById<EditText>(Resource.Id.editText2);
             editText3 = ViewSetting.FindViewById<EditText>(Resource.Id.editText3);
             editText4 = ViewSetting.FindViewById<EditText>(Resource.Id.editText4);
             textViewLogin = ViewListItem.FindViewById<TextView>(Resource.Id.textView1_l);
-            textViewBar = addView.FindViewById<TextView>(Resource.Id.bar);
-            textViewBar2 = addView2.FindViewById<TextView>(Resource.Id.bar);
+            textViewBar = ViewNumberCall.FindViewById<TextView>(Resource.Id.bar);
+            textViewBar2 = ViewPatientProcessing.FindViewById<TextView>(Resource.Id.bar);
             textViewBar3 = ViewTransfer.FindViewById<TextView>(Resource.Id.bar);
-            textViewBar4 = addView3.FindViewById<TextView>(Resource.Id.bar);
+            textViewBar4 = ViewCall.FindViewById<TextView>(Resource.Id.bar);
             textViewBar5 = ViewReason.FindViewById<TextView>(Resource.Id.bar);
 
             check1.Checked = settings.Check;
@@ -410,10 +410,10 @@ namespace ObtaTia
             ButtonBack = ViewSetting.FindViewById<Button>(Resource.Id.ButtonBack);
             Button ButtonBacc = ViewTransfer.FindViewById<Button>(Resource.Id.ButtonBacctr);
             Button ButtonBacc1 = ViewReason.FindViewById<Button>(Resource.Id.ButtonBacc1);
-            Button buttonVisitTransferCancel = addView2.FindViewById<Button>(Resource.Id.ButtonTransfer);
-            ButtonNextWindow = addView2.FindViewById<Button>(Resource.Id.ButtonNextWindow);
-            Button buttonClientReception = addView2.FindViewById<Button>(Resource.Id.ButtonEnd);
-            ImageView repeatBtn = addView2.FindViewById<ImageView>(Resource.Id.repeatBtn);
+            Button buttonVisitTransferCancel = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonTransfer);
+            ButtonNextWindow = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonNextWindow);
+            Button buttonClientReception = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonEnd);
+            ImageView repeatBtn = ViewPatientProcessing.FindViewById<ImageView>(Resource.Id.repeatBtn);
             ButtonSet = ViewSetting.FindViewById<Button>(Resource.Id.buttonset);
             ButtonCheck = ViewSetting.FindViewById<Button>(Resource.Id.Button_Check);
             ButtonUsers = ViewUsers.FindViewById<Button>(Resource.Id.ButtonUsers);
@@ -667,11 +667,11 @@ namespace ObtaTia
             this.mApplicationStateHelper.InternetConnectionChanged(true, "");
         }
 
-        private void AddView5_ViewAttachedToWindow(object sender, View.ViewAttachedToWindowEventArgs e)
+        private void ViewStart_ViewAttachedToWindow(object sender, View.ViewAttachedToWindowEventArgs e)
         {
         }
 
-        private void AddView4_ViewAttachedToWindow(object sender, View.ViewAttachedToWindowEventArgs e)
+        private void ViewHome_ViewAttachedToWindow(object sender, View.ViewAttachedToWindowEventArgs e)
         {
             if (!NetworkConnectionHelper.hasConnection(this.ApplicationContext))
             {
@@ -785,13 +785,13 @@ namespace ObtaTia
                         {
                             if (bar & CurrentView != ViewUsers)
                             {
-                                CurrentView = addView3;
+                                CurrentView = ViewCall;
                             }
                             else
                             {
                                 linearLayout.RemoveAllViews();
-                                linearLayout.AddView(addView3);
-                                CurrentView = addView3;
+                                linearLayout.AddView(ViewCall);
+                                CurrentView = ViewCall;
                             }
                             inActive = true;
                             Exist = false;
@@ -815,7 +815,7 @@ namespace ObtaTia
                             if (vs[1] == "Number")
                             {
                                 linearLayout.RemoveAllViews();
-                                linearLayout.AddView(addView);
+                                linearLayout.AddView(ViewNumberCall);
 
                                 if (doRestoreWork)
                                 {
@@ -863,7 +863,7 @@ namespace ObtaTia
                                     textViewClientServiceValue.Text = client.Service;
                                     textViewClientInfoValue.Text = client.Info;
 
-                                    CurrentView = addView;
+                                    CurrentView = ViewNumberCall;
                                     Exist = true;
                                     inActive = false;
                                 }
@@ -876,9 +876,9 @@ namespace ObtaTia
             {
                 inActive = false;
                 Exist = false;
-                CurrentView = addView4;
+                CurrentView = ViewHome;
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView4);
+                linearLayout.AddView(ViewHome);
                 if (check33.Checked == true)
                 {
                     textView43.Text = "Окно";
@@ -917,7 +917,7 @@ namespace ObtaTia
 
         private void RepeatCall()
         {
-            linearLayout.AddView(addView);
+            linearLayout.AddView(ViewNumberCall);
             string resp;
             Java.Util.Timer timerForStartButtons = buttonsTimer;
             pbLoadingStart.Visibility = ViewStates.Visible;
@@ -978,8 +978,8 @@ namespace ObtaTia
                 inActive = false;
                 Exist = false;
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView4);
-                CurrentView = addView4;
+                linearLayout.AddView(ViewHome);
+                CurrentView = ViewHome;
                 if (check33.Checked == true)
                 {
                     textView43.Text = "Окно";
@@ -1031,7 +1031,7 @@ namespace ObtaTia
             newUiOptions |= (int)SystemUiFlags.ImmersiveSticky;
             decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
 
-            if ((CurrentView == addView2) || (CurrentView == ViewTransfer) || (CurrentView == addView) || (CurrentView == ViewReason) || (CurrentView == addView3) || (CurrentView == ViewUsers))
+            if ((CurrentView == ViewPatientProcessing) || (CurrentView == ViewTransfer) || (CurrentView == ViewNumberCall) || (CurrentView == ViewReason) || (CurrentView == ViewCall) || (CurrentView == ViewUsers))
             {
                 linearLayout.RemoveAllViews();
                 slideMenuLayout.CloseLeftSlide();
@@ -1060,7 +1060,7 @@ namespace ObtaTia
             mApplicationStateHelper.WorkEnd();
 
             slideMenuLayout.CloseLeftSlide();
-            if (CurrentView != addView4 && CurrentView != addView5)                
+            if (CurrentView != ViewHome && CurrentView != ViewStart)                
             {
                 inActive = false;
                 try
@@ -1101,10 +1101,10 @@ namespace ObtaTia
                         {
                             ExitProc();
                             linearLayout.RemoveAllViews();
-                            linearLayout.AddView(addView4);
+                            linearLayout.AddView(ViewHome);
                             textView43.Text = "Окно";
                             textView44.Text = "не работает";
-                            CurrentView = addView4;
+                            CurrentView = ViewHome;
                             if (check33.Checked == true)
                             {
                                 textView43.Text = "Окно";
@@ -1118,7 +1118,7 @@ namespace ObtaTia
                         {
                             Toast.MakeText(this.ApplicationContext, "Не удалось сменить статус оператора на НЕ РАБОТАЕТ", ToastLength.Short).Show();
                             linearLayout.RemoveAllViews();
-                            linearLayout.AddView(addView4);
+                            linearLayout.AddView(ViewHome);
                             textView43.Text = "Окно";
                             textView44.Text = "не работает";
                             if (check33.Checked == true)
@@ -1129,7 +1129,7 @@ namespace ObtaTia
                             {
                                 textView43.Text = "Кабинет";
                             }
-                            CurrentView = addView4;
+                            CurrentView = ViewHome;
                         }
                         else
                         {
@@ -1144,9 +1144,9 @@ namespace ObtaTia
                 {
                     inActive = false;
                     Exist = false;
-                    CurrentView = addView4;
+                    CurrentView = ViewHome;
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView4);
+                    linearLayout.AddView(ViewHome);
                     if (check33.Checked == true)
                     {
                         textView43.Text = "Окно";
@@ -1248,7 +1248,7 @@ namespace ObtaTia
             newUiOptions |= (int)SystemUiFlags.ImmersiveSticky;
             decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
 
-            if ((CurrentView == addView2) || (CurrentView == ViewTransfer) || (CurrentView == addView) || (CurrentView == ViewReason) || (CurrentView == addView3) || (CurrentView == ViewUsers))
+            if ((CurrentView == ViewPatientProcessing) || (CurrentView == ViewTransfer) || (CurrentView == ViewNumberCall) || (CurrentView == ViewReason) || (CurrentView == ViewCall) || (CurrentView == ViewUsers))
             {
                 linearLayout.RemoveAllViews();
                 slideMenuLayout.CloseLeftSlide();
@@ -1273,7 +1273,7 @@ namespace ObtaTia
         {
             mApplicationStateHelper.WorkStart();
 
-            if (CurrentView == addView)
+            if (CurrentView == ViewNumberCall)
             {
                 if (check1.Checked == true)
                 {
@@ -1311,7 +1311,7 @@ namespace ObtaTia
                     if (resp == "OK")
                     {
                         linearLayout.RemoveAllViews();
-                        linearLayout.AddView(addView2);
+                        linearLayout.AddView(ViewPatientProcessing);
 
                         //Устанавливаем timer на разблокирование кнопок 
                         Java.Util.Timer timerForPatientProcessingButtons = buttonsTimer;
@@ -1373,12 +1373,12 @@ namespace ObtaTia
                         durationTimer = new Java.Util.Timer();
                         durationTimer.Schedule(durationTimerTask, 1000, 1000);
 
-                        CurrentView = addView2;
+                        CurrentView = ViewPatientProcessing;
                     }
                     else
                     {
                         linearLayout.RemoveAllViews();
-                        linearLayout.AddView(addView4);
+                        linearLayout.AddView(ViewHome);
                         if (check33.Checked == true)
                         {
                             textView43.Text = "Окно";
@@ -1395,8 +1395,8 @@ namespace ObtaTia
                     inActive = false;
                     Exist = false;
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView4);
-                    CurrentView = addView4;
+                    linearLayout.AddView(ViewHome);
+                    CurrentView = ViewHome;
                     if (check33.Checked == true)
                     {
                         textView43.Text = "Окно";
@@ -1441,11 +1441,11 @@ namespace ObtaTia
 
         private async void RefuseClientAsync(object d, EventArgs e)
         {
-            if (CurrentView == addView)
+            if (CurrentView == ViewNumberCall)
             {
                 inActive = true;
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView3);
+                linearLayout.AddView(ViewCall);
 
                 try
                 {
@@ -1473,7 +1473,7 @@ namespace ObtaTia
                     {
                         inActive = true;
                     }
-                    CurrentView = addView3;
+                    CurrentView = ViewCall;
                     Exist = false;
 
                     WaitForClient();
@@ -1483,8 +1483,8 @@ namespace ObtaTia
                     inActive = false;
                     Exist = false;
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView4);
-                    CurrentView = addView4;
+                    linearLayout.AddView(ViewHome);
+                    CurrentView = ViewHome;
                     if (check33.Checked == true)
                     {
                         textView43.Text = "Окно";
@@ -1578,8 +1578,8 @@ namespace ObtaTia
                 if (resp == "OK")
                 {
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView3);
-                    CurrentView = addView3;
+                    linearLayout.AddView(ViewCall);
+                    CurrentView = ViewCall;
 
                     Exist = false;
                     bar = false;
@@ -1595,8 +1595,8 @@ namespace ObtaTia
                 inActive = false;
                 Exist = false;
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView4);
-                CurrentView = addView4;
+                linearLayout.AddView(ViewHome);
+                CurrentView = ViewHome;
                 if (check33.Checked == true)
                 {
                     textView43.Text = "Окно";
@@ -1698,8 +1698,8 @@ namespace ObtaTia
 
                 Exist = false;
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView4);
-                CurrentView = addView4;
+                linearLayout.AddView(ViewHome);
+                CurrentView = ViewHome;
                 if (check33.Checked == true)
                 {
                     textView43.Text = "Окно";
@@ -1758,7 +1758,7 @@ namespace ObtaTia
 
         private async void ButtonVisitTransferCancel_Click(object d, EventArgs e)
         {
-            if (CurrentView == addView2)
+            if (CurrentView == ViewPatientProcessing)
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
@@ -1775,7 +1775,7 @@ namespace ObtaTia
         private async void ButtonClientReception_Click(object d, EventArgs e)
         {
             isNeadStop = true;
-            if (CurrentView == addView2)
+            if (CurrentView == ViewPatientProcessing)
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
@@ -1792,7 +1792,7 @@ namespace ObtaTia
         private void PovtorBtnOnClickListener(object d, EventArgs e)
         {
             isNeadStop = true;
-            if (CurrentView == addView2)
+            if (CurrentView == ViewPatientProcessing)
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
@@ -1808,7 +1808,7 @@ namespace ObtaTia
 
         private async void ButtonNextWindow_Click(object d, EventArgs e)
         {
-            if ((CurrentView == addView2) && (check1.Checked == true))
+            if ((CurrentView == ViewPatientProcessing) && (check1.Checked == true))
             {
                 myArr.Clear();
                 myArr2.Clear();
@@ -1929,8 +1929,8 @@ namespace ObtaTia
                     inActive = false;
                     Exist = false;
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView4);
-                    CurrentView = addView4;
+                    linearLayout.AddView(ViewHome);
+                    CurrentView = ViewHome;
                     if (check33.Checked == true)
                     {
                         textView43.Text = "Окно";
@@ -2067,7 +2067,7 @@ namespace ObtaTia
 
                 textView43.Text = "Окно";
                 textView44.Text = "не работает";
-                CurrentView = addView4;
+                CurrentView = ViewHome;
 
                 ExitProc();
             }
@@ -2166,7 +2166,7 @@ namespace ObtaTia
         private void ButtonBacc_Click(object d, EventArgs e)
         {
             linearLayout.RemoveAllViews();
-            CurrentView = addView2;
+            CurrentView = ViewPatientProcessing;
             linearLayout.AddView(CurrentView);
 
             sWakeLock.Acquire();
@@ -2183,7 +2183,7 @@ namespace ObtaTia
         private void ButtonBacc1_Click(object d, EventArgs e)
         {
             linearLayout.RemoveAllViews();
-            CurrentView = addView2;
+            CurrentView = ViewPatientProcessing;
             linearLayout.AddView(CurrentView);
             isNeadStop = false;
         }
@@ -2319,7 +2319,7 @@ namespace ObtaTia
                     inActive = false;
 
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView4);
+                    linearLayout.AddView(ViewHome);
                     textView43.Text = "ОШИБКА";
                     Toast.MakeText(this.ApplicationContext, "ПОПРОБУЙТЕ ПЕРЕЗАПУСТИТЬ ПРИЛОЖЕНИЕ", ToastLength.Long).Show();
                 }
@@ -2330,8 +2330,8 @@ namespace ObtaTia
                 Exist = false;
 
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView4);
-                CurrentView = addView4;
+                linearLayout.AddView(ViewHome);
+                CurrentView = ViewHome;
                 if (ScreenWidth < 540)
                 {
                     textView43.TextSize = 32;
@@ -2424,8 +2424,8 @@ namespace ObtaTia
             }
 
             linearLayout.RemoveAllViews();
-            linearLayout.AddView(addView3);
-            CurrentView = addView3;
+            linearLayout.AddView(ViewCall);
+            CurrentView = ViewCall;
             firstOfLaunch = false;
             WaitForClient();
         }
@@ -2465,8 +2465,8 @@ namespace ObtaTia
                     inActive = false;
 
                     linearLayout.RemoveAllViews();
-                    linearLayout.AddView(addView4);
-                    CurrentView = addView4;
+                    linearLayout.AddView(ViewHome);
+                    CurrentView = ViewHome;
 
                     if (ScreenWidth < 540)
                     {
@@ -2497,8 +2497,8 @@ namespace ObtaTia
                 Exist = false;
 
                 linearLayout.RemoveAllViews();
-                linearLayout.AddView(addView4);
-                CurrentView = addView4;
+                linearLayout.AddView(ViewHome);
+                CurrentView = ViewHome;
 
                 if (ScreenWidth < 540)
                 {
