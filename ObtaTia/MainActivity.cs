@@ -274,7 +274,7 @@ namespace ObtaTia
             dateTime = DateTime.MinValue;
 
             CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
-            ConnectionStatusChanged += Dl;
+            ConnectionStatusChanged += OnConnectionStatusChanged;
 
 
             LinearLayout llOnline = FindViewById<LinearLayout>(Resource.Id.llOnline);
@@ -429,10 +429,10 @@ namespace ObtaTia
             list = new List<UserData>();
             list12 = new List<UserData>();
 
-            llStart.Click += Bbot;
-            llEnd.Click += Bbot2;
+            llStart.Click += LlStart_Click;
+            llEnd.Click += LlEnd_Click;
             llExit.Click += LlExit_Click;
-            llSettings.Click += Bquit;
+            llSettings.Click += LlSettings_Click;
             llStartWorkOnMainView.Click += LlStartWorkOnMainView_Click;
 
 
@@ -451,7 +451,7 @@ namespace ObtaTia
 
             ButtonBacc.Click += ButtonBacc_Click;
             ButtonBacc1.Click += ButtonBacc1_Click;
-            repeatBtn.Click += PovtorBtnOnClickListener;
+            repeatBtn.Click += RepeatBtn_Click;
 
             ButtonUsers.Click += ButtonUsersAsync;
 
@@ -745,10 +745,10 @@ namespace ObtaTia
             button.Enabled = isEnable;
         }
 
-        internal static string GetPasswordHash(string _Str)
+        internal static string GetPasswordHash(string password)
         {
             var sha1 = System.Security.Cryptography.SHA1.Create();
-            byte[] hash = sha1.ComputeHash(Encoding.Unicode.GetBytes(_Str));
+            byte[] hash = sha1.ComputeHash(Encoding.Unicode.GetBytes(password));
             string result = Convert.ToBase64String(hash);
             return result;
         }
@@ -1015,7 +1015,7 @@ namespace ObtaTia
             }
         }
 
-        private void Bbot(object sender, EventArgs e)
+        private void LlStart_Click(object sender, EventArgs e)
         {
             llStart.Visibility = ViewStates.Invisible;
             llEnd.Visibility = ViewStates.Visible;
@@ -1041,16 +1041,16 @@ namespace ObtaTia
             {
                 slideMenuLayout.CloseLeftSlide();
                 ItemNum.SelectOne = -1;
-                GetUserLits();
+                GetUserList();
             }
         }
 
-        private void Bbot2(object sender, EventArgs e)
+        private void LlEnd_Click(object sender, EventArgs e)
         {
-            Finishwork();
+            FinishWork();
         }
 
-        private void Finishwork()
+        private void FinishWork()
         {
             llStart.Visibility = ViewStates.Visible;
             llEnd.Visibility = ViewStates.Invisible;
@@ -1183,7 +1183,7 @@ namespace ObtaTia
             }
         }
 
-        private void Bquit(object sender, EventArgs e)
+        private void LlSettings_Click(object sender, EventArgs e)
         {
             var lll = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ScreenHeight - (ScreenHeight / 3));
             lll.SetMargins(0, 0, 0, 0);
@@ -1258,7 +1258,7 @@ namespace ObtaTia
             {
                 slideMenuLayout.CloseLeftSlide();
                 ItemNum.SelectOne = -1;
-                GetUserLits();
+                GetUserList();
             }
             pbStartWork.Visibility = ViewStates.Invisible;
         }
@@ -1543,19 +1543,19 @@ namespace ObtaTia
                 }
                 identiData.WindowNumber = spinner.SelectedItem.ToString();
                 Exist = false;
-                doNothingk("/operator/transfer_client_to_window/", "");
+                SendTicketCommand("/operator/transfer_client_to_window/", "");
                 identiData.WindowNumber = NumberWindow;
                 WaitForClient();
             }
         }
 
         #region Statements
-        private bool doNothingk(string s1, object num)
+        private bool SendTicketCommand(string path, object num)
         {
             string resp = "";
             try
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + ip + s1);
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + ip + path);
                 httpWebRequest.Method = "PUT";
                 httpWebRequest.Timeout = settings.Seconds * 2 * 1000;
                 TransportedData trDat = new TransportedData()
@@ -1584,7 +1584,7 @@ namespace ObtaTia
                     Exist = false;
                     bar = false;
                 }
-                else if (s1 == "/operator/transfer_client_to_window/")
+                else if (path == "/operator/transfer_client_to_window/")
                 {
                     Toast.MakeText(this.ApplicationContext, " Не удалось ", ToastLength.Short).Show();
                 }
@@ -1633,7 +1633,7 @@ namespace ObtaTia
             }
         }
 
-        private bool doNothingkStopService(string Method, IdentiData idata, string str)
+        private bool EndClientService(string Method, IdentiData idata, string path)
         {
             try
             {
@@ -1644,7 +1644,7 @@ namespace ObtaTia
                     linearLayout.AddView(ViewReason);
                     string resp = "";
 
-                    var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + ip + str);
+                    var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + ip + path);
                     httpWebRequest.Method = Method;
                     httpWebRequest.Timeout = settings.Seconds * 2 * 1000;
                     TransportedData trDat = new TransportedData()
@@ -1687,7 +1687,7 @@ namespace ObtaTia
                 else
                 {
                     identiData.Result_ID = 0;
-                    if (doNothingk("/operator/endservice/", NumberWindow)) WaitForClient();
+                    if (SendTicketCommand("/operator/endservice/", NumberWindow)) WaitForClient();
                     else return false;
                 }
                 return true;
@@ -1743,7 +1743,7 @@ namespace ObtaTia
                 Exist = false;
                 textViewLogin.Gravity = GravityFlags.Left;
                 identiData.Result_ID = Convert.ToInt32(list[e.Position].Name);
-                if (doNothingk("/operator/endservice/", NumberWindow))
+                if (SendTicketCommand("/operator/endservice/", NumberWindow))
                 {
                     isStartedWork = false;
                 }
@@ -1762,7 +1762,7 @@ namespace ObtaTia
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
-                bool hh = doNothingkStopService("POST", null, "/operator/getvisitresults");
+                bool hh = EndClientService("POST", null, "/operator/getvisitresults");
                 if (hh)
                 {
                     isStartedWork = false;
@@ -1779,7 +1779,7 @@ namespace ObtaTia
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
-                bool hh = doNothingkStopService("POST", null, "/operator/getvisitresults");
+                bool hh = EndClientService("POST", null, "/operator/getvisitresults");
                 if (hh)
                 {
                     isStartedWork = false;
@@ -1789,14 +1789,14 @@ namespace ObtaTia
             }
         }
 
-        private void PovtorBtnOnClickListener(object d, EventArgs e)
+        private void RepeatBtn_Click(object d, EventArgs e)
         {
             isNeadStop = true;
             if (CurrentView == ViewPatientProcessing)
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
-                bool hh = doNothingkStopService("POST", null, "/operator/getvisitresults");
+                bool hh = EndClientService("POST", null, "/operator/getvisitresults");
                 if (hh)
                 {
                     isStartedWork = false;
@@ -1840,7 +1840,7 @@ namespace ObtaTia
 
                     if (vs.Length == 0)
                     {
-                        doNothingk1();
+                        ShowNoFreeWindows();
                     }
                     else
                     {
@@ -1887,7 +1887,7 @@ namespace ObtaTia
                             spinner.Adapter = arrayutAdapter;
 
                             //обновляем наш спинер
-                            var spinnerListener = new OnMySpinnerClickListener(this.sWakeLock, Window.DecorView);
+                            var spinnerListener = new OnSpinnerItemSelectedListener(this.sWakeLock, Window.DecorView);
                             spinner.OnItemSelectedListener = spinnerListener;
 
                             myArr.Clear();
@@ -1967,7 +1967,7 @@ namespace ObtaTia
             }
         }
 
-        private void doNothingk1()
+        private void ShowNoFreeWindows()
         {
             myArr.Add("Нет свободных окон");
             var arrayutAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, myArr);
@@ -2198,7 +2198,7 @@ namespace ObtaTia
             if (isNeadStop)
             {
                 isNeadStop = false;
-                Finishwork();
+                FinishWork();
                 ExitProc();
                 return;
             }
@@ -2215,11 +2215,11 @@ namespace ObtaTia
         {
             if (CurrentView == ViewUsers & ItemNum.SelectOne != -1)
             {
-                ShowLoginAlerDialog();
+                ShowLoginAlertDialog();
             }
         }
 
-        private void GetUserLits()
+        private void GetUserList()
         {
             if (ScreenHeight < 970)
             {
@@ -2359,7 +2359,7 @@ namespace ObtaTia
             }
         }
 
-        private void ShowLoginAlerDialog()
+        private void ShowLoginAlertDialog()
         {
             Android.Views.View view= this.LayoutInflater.Inflate(Resource.Layout.selecteduser, null);
 
@@ -2542,8 +2542,8 @@ namespace ObtaTia
             ll_CancelRestoreWorkOnMainView.Visibility = ViewStates.Visible;
 
             //Устанавливаем обработчик события на возобновления проверки доступности сервера
-            ConnectionRestoredEvent -= Dl1;
-            ConnectionRestoredEvent += Dl1;
+            ConnectionRestoredEvent -= OnConnectionRestored;
+            ConnectionRestoredEvent += OnConnectionRestored;
 
             //Первая проверка с ответом сообщает о сервере, как после возобновления: сервер мог ответить уже на неё
             onResumeIsDone = true;
@@ -2566,7 +2566,7 @@ namespace ObtaTia
                 //если нажата кнопка отмена, то соединение не было восстановлено
                 if (isServerReachableCanceled)
                 {
-                    ConnectionRestoredEvent -= Dl1;
+                    ConnectionRestoredEvent -= OnConnectionRestored;
                     isServerReachableCanceled = false;//снимаем выделения отмены, так как сам процесс завершен
                     ShowMessageOnErrorView("Восстановление работы отменено.");
 
@@ -2603,10 +2603,10 @@ namespace ObtaTia
             llEnd.Visibility = ViewStates.Invisible;
         }
 
-        private void Dl1()
+        private void OnConnectionRestored()
         {
             //Работа восстанавливается один раз: снимаем обработчик
-            ConnectionRestoredEvent -= Dl1;
+            ConnectionRestoredEvent -= OnConnectionRestored;
             Console.WriteLine("Попытка восстановления работы");
             ShowMessageOnErrorView("Восстановление работы...");
             llStartWorkOnMainView.Enabled = false;
@@ -2649,7 +2649,7 @@ namespace ObtaTia
             doRestoreWork = false;
         }
 
-        private void Dl(object sender, bool isConnected, string serverIP)
+        private void OnConnectionStatusChanged(object sender, bool isConnected, string serverIP)
         {
             mApplicationStateHelper.ServerConnectionChanged(isConnected, "");
             //Сохраняем в переменную значение полученной проверки доступности сервера
@@ -2688,12 +2688,12 @@ namespace ObtaTia
             }
         }
 
-        private class OnMySpinnerClickListener : Java.Lang.Object, AdapterView.IOnItemSelectedListener
+        private class OnSpinnerItemSelectedListener : Java.Lang.Object, AdapterView.IOnItemSelectedListener
         {
             private PowerManager.WakeLock _wl;
             private View _decorView;
 
-            public OnMySpinnerClickListener(PowerManager.WakeLock wl, View decorView)
+            public OnSpinnerItemSelectedListener(PowerManager.WakeLock wl, View decorView)
             {
                 _wl = wl;
                 _decorView = decorView;
