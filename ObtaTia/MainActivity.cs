@@ -106,13 +106,13 @@ namespace ObtaTia
         TextView tvNoInternetConnection;
         TextView tvQueueCountStartView;
 
-        Guid g1;
-        string ip1, num1, op, oper;
-        int sec;
+        Guid previousGuid;
+        string previousIp, previousNumberWindow, previousOperator, oper;
+        int previousSeconds;
         private PowerManager _powerManager;
         private PowerManager.WakeLock sWakeLock;
 
-        private bool check11, check21, check31, check41, check51;
+        private bool previousCheck, previousCheck2, previousCheck3, previousCheck4, previousCheck5;
 
         private bool check, check2, check3, check4, check5;
 
@@ -170,14 +170,14 @@ namespace ObtaTia
             settings = settings.ReadSetting();
 
             guid = settings.guid;
-            g1 = settings.guid;
+            previousGuid = settings.guid;
             applicationGUID = guid;
             NumberWindow = settings.NumberWindow;
-            num1 = settings.NumberWindow;
+            previousNumberWindow = settings.NumberWindow;
             oper = settings.Operator;
             ip = settings.ip;
-            ip1 = settings.ip;
-            sec = settings.Seconds;
+            previousIp = settings.ip;
+            previousSeconds = settings.Seconds;
             seconds = settings.Seconds;
 
             ScreenWidth = Resources.DisplayMetrics.WidthPixels;
@@ -188,15 +188,15 @@ namespace ObtaTia
             firstOfLaunch = true;
 
             check = settings.Check;
-            check11 = settings.Check;
+            previousCheck = settings.Check;
             check2 = settings.Check2;
-            check21 = settings.Check2;
+            previousCheck2 = settings.Check2;
             check3 = settings.Check3;
-            check31 = settings.Check3;
+            previousCheck3 = settings.Check3;
             check4 = settings.Check4;
-            check41 = settings.Check4;
+            previousCheck4 = settings.Check4;
             check5 = settings.Check5;
-            check51 = settings.Check5;
+            previousCheck5 = settings.Check5;
 
             CurrentView = new View(this);
 
@@ -1982,17 +1982,17 @@ namespace ObtaTia
 
         private void ButtonSet_Click(object d, EventArgs e)
         {
-            g1 = guid;
-            ip1 = ip;
-            num1 = NumberWindow;
-            sec = seconds;
+            previousGuid = guid;
+            previousIp = ip;
+            previousNumberWindow = NumberWindow;
+            previousSeconds = seconds;
 
-            op = oper;
-            check11 = settings.Check;
-            check21 = settings.Check2;
-            check31 = settings.Check3;
-            check41 = settings.Check4;
-            check51 = settings.Check5;
+            previousOperator = oper;
+            previousCheck = settings.Check;
+            previousCheck2 = settings.Check2;
+            previousCheck3 = settings.Check3;
+            previousCheck4 = settings.Check4;
+            previousCheck5 = settings.Check5;
 
             try
             {
@@ -2073,16 +2073,16 @@ namespace ObtaTia
             }
             catch
             {
-                guid = g1;
+                guid = previousGuid;
                 applicationGUID = guid;
-                ip = ip1;
-                seconds = sec;
-                NumberWindow = num1;
-                check = check11;
-                check2 = check21;
-                check3 = check31;
-                check4 = check41;
-                check5 = check51;
+                ip = previousIp;
+                seconds = previousSeconds;
+                NumberWindow = previousNumberWindow;
+                check = previousCheck;
+                check2 = previousCheck2;
+                check3 = previousCheck3;
+                check4 = previousCheck4;
+                check5 = previousCheck5;
                 Toast.MakeText(this.ApplicationContext, "ОШИБКА", ToastLength.Short).Show();
                 Toast.MakeText(this.ApplicationContext, "ПРОВЕРЬТЕ ПРАВИЛЬНОСТЬ ВВОДИМЫХ ЗНАЧЕНИЙ", ToastLength.Short).Show();
                 editText2.Text = guid.ToString();
