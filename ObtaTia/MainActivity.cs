@@ -24,7 +24,7 @@ namespace ObtaTia
     {
         public string pos;
         public bool bar;
-        bool inActive;
+        bool isWaitingForClient;
         public List<string> myArr = new List<string>();
 
         TextView textViewLogin;
@@ -116,7 +116,7 @@ namespace ObtaTia
 
         private bool check, check2, check3, check4, check5;
 
-        private bool tik; // для того чтобы не спамить ping на ip
+        private bool canCheckConnection; // для того чтобы не спамить ping на ip
 
         LinearLayout lin1, lin2;
         Button ButtonUsers;
@@ -153,8 +153,8 @@ namespace ObtaTia
 
         private string lastTicketNumber;
 
-        private bool isNeadRestoreWorkWithTicket;
-        private bool isNeadStop;
+        private bool isNeedRestoreWorkWithTicket;
+        private bool isNeedStop;
 
         private delegate void ConnectionRestore();
 
@@ -183,7 +183,7 @@ namespace ObtaTia
             ScreenWidth = Resources.DisplayMetrics.WidthPixels;
             ScreenHeight = Resources.DisplayMetrics.HeightPixels;
 
-            inActive = false;
+            isWaitingForClient = false;
             Exist = false;
             firstOfLaunch = true;
 
@@ -422,7 +422,7 @@ namespace ObtaTia
             listView2 = ViewReason.FindViewById<ListView>(Resource.Id.listViewCustom2);
 
             //для запрета параллельных запросов к серверу (что б вдруг кнопку не начали мочить)
-            tik = true;
+            canCheckConnection = true;
 
             myArr2 = new List<string>();
             identiData = new IdentiData();
@@ -758,7 +758,7 @@ namespace ObtaTia
             string resp = "";
             try
             {
-                if (inActive)
+                if (isWaitingForClient)
                 {
                     var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + ip + "/operator/getclient/");
                     httpWebRequest.Method = "POST";
@@ -779,7 +779,7 @@ namespace ObtaTia
                     using (var reader = new StreamReader(response.GetResponseStream()))
                         resp = reader.ReadToEnd();
 
-                    if (inActive)
+                    if (isWaitingForClient)
                     {
                         if (resp == "Очередь на обслуживание пуста." || resp == "")
                         {
@@ -793,7 +793,7 @@ namespace ObtaTia
                                 linearLayout.AddView(ViewCall);
                                 CurrentView = ViewCall;
                             }
-                            inActive = true;
+                            isWaitingForClient = true;
                             Exist = false;
                         }
                         else
@@ -825,7 +825,7 @@ namespace ObtaTia
                                     timerForStartButtons.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
                                 }
 
-                                if (inActive)
+                                if (isWaitingForClient)
                                 {
                                     client = Client.FromJson(resp);
                                     identiData.TicketNumber = client.Number;
@@ -865,7 +865,7 @@ namespace ObtaTia
 
                                     CurrentView = ViewNumberCall;
                                     Exist = true;
-                                    inActive = false;
+                                    isWaitingForClient = false;
                                 }
                             }
                         }
@@ -874,7 +874,7 @@ namespace ObtaTia
             }
             catch (Exception ex)
             {
-                inActive = false;
+                isWaitingForClient = false;
                 Exist = false;
                 CurrentView = ViewHome;
                 linearLayout.RemoveAllViews();
@@ -912,7 +912,7 @@ namespace ObtaTia
                     Toast.MakeText(this.ApplicationContext, "ПОПРОБУЙТЕ ПЕРЕЗАПУСТИТЬ ПРИЛОЖЕНИЕ ИЛИ ПРОВЕРЬТЕ ПОДКЛЮЧЕНИЕ", ToastLength.Long).Show();
                 }
             }
-            return inActive;
+            return isWaitingForClient;
         }
 
         private void RepeatCall()
@@ -966,16 +966,16 @@ namespace ObtaTia
                     textViewClientInfoValue.Text = client.Info;
 
                     Toast.MakeText(this.ApplicationContext, "ПОВТОРНЫЙ ВЫЗОВ КЛИЕНТА " + client.Number, ToastLength.Short).Show();
-                    inActive = false;
+                    isWaitingForClient = false;
                 }
                 else
                 {
-                    inActive = true;
+                    isWaitingForClient = true;
                 }
             }
             catch (Exception ex)
             {
-                inActive = false;
+                isWaitingForClient = false;
                 Exist = false;
                 linearLayout.RemoveAllViews();
                 linearLayout.AddView(ViewHome);
@@ -1055,14 +1055,14 @@ namespace ObtaTia
             llStart.Visibility = ViewStates.Visible;
             llEnd.Visibility = ViewStates.Invisible;
 
-            isNeadStop = true;
+            isNeedStop = true;
 
             mApplicationStateHelper.WorkEnd();
 
             slideMenuLayout.CloseLeftSlide();
             if (CurrentView != ViewHome && CurrentView != ViewStart)                
             {
-                inActive = false;
+                isWaitingForClient = false;
                 try
                 {
                     if (Exist == false)
@@ -1091,7 +1091,7 @@ namespace ObtaTia
                         using (var reader = new StreamReader(response.GetResponseStream()))
                             resp = reader.ReadToEnd();
 
-                        inActive = false;
+                        isWaitingForClient = false;
 
                         Exist = false;
 
@@ -1133,7 +1133,7 @@ namespace ObtaTia
                         }
                         else
                         {
-                            inActive = false;
+                            isWaitingForClient = false;
                             Exist = false;
                             bar = false;
                         }
@@ -1142,7 +1142,7 @@ namespace ObtaTia
                 }
                 catch (Exception ex)
                 {
-                    inActive = false;
+                    isWaitingForClient = false;
                     Exist = false;
                     CurrentView = ViewHome;
                     linearLayout.RemoveAllViews();
@@ -1392,7 +1392,7 @@ namespace ObtaTia
                 }
                 catch (Exception ex)
                 {
-                    inActive = false;
+                    isWaitingForClient = false;
                     Exist = false;
                     linearLayout.RemoveAllViews();
                     linearLayout.AddView(ViewHome);
@@ -1443,7 +1443,7 @@ namespace ObtaTia
         {
             if (CurrentView == ViewNumberCall)
             {
-                inActive = true;
+                isWaitingForClient = true;
                 linearLayout.RemoveAllViews();
                 linearLayout.AddView(ViewCall);
 
@@ -1471,7 +1471,7 @@ namespace ObtaTia
 
                     if (resp != "OK")
                     {
-                        inActive = true;
+                        isWaitingForClient = true;
                     }
                     CurrentView = ViewCall;
                     Exist = false;
@@ -1480,7 +1480,7 @@ namespace ObtaTia
                 }
                 catch (Exception ex)
                 {
-                    inActive = false;
+                    isWaitingForClient = false;
                     Exist = false;
                     linearLayout.RemoveAllViews();
                     linearLayout.AddView(ViewHome);
@@ -1574,7 +1574,7 @@ namespace ObtaTia
                 using (var reader = new StreamReader(response.GetResponseStream()))
                     resp = reader.ReadToEnd();
 
-                inActive = true;
+                isWaitingForClient = true;
                 if (resp == "OK")
                 {
                     linearLayout.RemoveAllViews();
@@ -1592,7 +1592,7 @@ namespace ObtaTia
             }
             catch (Exception ex)
             {
-                inActive = false;
+                isWaitingForClient = false;
                 Exist = false;
                 linearLayout.RemoveAllViews();
                 linearLayout.AddView(ViewHome);
@@ -1694,7 +1694,7 @@ namespace ObtaTia
             }
             catch (Exception ex)
             {
-                inActive = false;
+                isWaitingForClient = false;
 
                 Exist = false;
                 linearLayout.RemoveAllViews();
@@ -1774,7 +1774,7 @@ namespace ObtaTia
 
         private async void ButtonClientReception_Click(object d, EventArgs e)
         {
-            isNeadStop = true;
+            isNeedStop = true;
             if (CurrentView == ViewPatientProcessing)
             {
                 textViewLogin.Gravity = GravityFlags.Center;
@@ -1791,7 +1791,7 @@ namespace ObtaTia
 
         private void RepeatBtn_Click(object d, EventArgs e)
         {
-            isNeadStop = true;
+            isNeedStop = true;
             if (CurrentView == ViewPatientProcessing)
             {
                 textViewLogin.Gravity = GravityFlags.Center;
@@ -1926,7 +1926,7 @@ namespace ObtaTia
                 }
                 catch (Exception ex)
                 {
-                    inActive = false;
+                    isWaitingForClient = false;
                     Exist = false;
                     linearLayout.RemoveAllViews();
                     linearLayout.AddView(ViewHome);
@@ -1977,7 +1977,7 @@ namespace ObtaTia
             spinner.Adapter = arrayutAdapter;
 
             myArr.Clear();
-            inActive = true;
+            isWaitingForClient = true;
         }
 
         private void ButtonSet_Click(object d, EventArgs e)
@@ -2062,7 +2062,7 @@ namespace ObtaTia
                 //Обновляем данные воркера с информацией о статистике очереди сервера
                 QueueTracker.UpdateSettings(settings.guid.ToString(), settings.NumberWindow, settings.ip);
 
-                inActive = false;
+                isWaitingForClient = false;
                 Exist = false;
 
                 textView43.Text = "Окно";
@@ -2113,9 +2113,9 @@ namespace ObtaTia
 
         private void ButtonCheck_Click(object d, EventArgs e)
         {
-            if (tik)
+            if (canCheckConnection)
             {
-                tik = false;
+                canCheckConnection = false;
                 try
                 {
                     editText.Text = IPValidation(editText.Text);
@@ -2147,12 +2147,12 @@ namespace ObtaTia
                     {
                         Toast.MakeText(this.ApplicationContext, "НЕ ПОДКЛЮЧЕНО", ToastLength.Short).Show();
                     }
-                    tik = true;
+                    canCheckConnection = true;
                 }
                 catch (Exception)
                 {
                     Toast.MakeText(this.ApplicationContext, "НЕ УДАЛОСЬ ПОДКЛЮЧИТЬСЯ", ToastLength.Short).Show();
-                    tik = true;
+                    canCheckConnection = true;
                 }
             }
         }
@@ -2185,7 +2185,7 @@ namespace ObtaTia
             linearLayout.RemoveAllViews();
             CurrentView = ViewPatientProcessing;
             linearLayout.AddView(CurrentView);
-            isNeadStop = false;
+            isNeedStop = false;
         }
 
         private async Task WaitForClient()
@@ -2195,15 +2195,15 @@ namespace ObtaTia
                 durationTimer.Cancel();
             }
 
-            if (isNeadStop)
+            if (isNeedStop)
             {
-                isNeadStop = false;
+                isNeedStop = false;
                 FinishWork();
                 ExitProc();
                 return;
             }
 
-            while (inActive & !Exist)
+            while (isWaitingForClient & !Exist)
             {
                 await Task.Delay(seconds * 1000);
                 GetClient();
@@ -2316,7 +2316,7 @@ namespace ObtaTia
                 }
                 else
                 {
-                    inActive = false;
+                    isWaitingForClient = false;
 
                     linearLayout.RemoveAllViews();
                     linearLayout.AddView(ViewHome);
@@ -2326,7 +2326,7 @@ namespace ObtaTia
             }
             catch (Exception ex)
             {
-                inActive = false;
+                isWaitingForClient = false;
                 Exist = false;
 
                 linearLayout.RemoveAllViews();
@@ -2401,7 +2401,7 @@ namespace ObtaTia
         {
             ObtaTia.Helper.Settings.Pos = list12[ItemNum.SelectOne].Login;
             UserData selectedUser = list[ItemNum.SelectOne];
-            inActive = true;
+            isWaitingForClient = true;
             identiData.Operator = selectedUser.Name;
             identiData.Login = selectedUser.Login;
             mApplicationStateHelper.UserNameChanged(selectedUser.Name);
@@ -2462,7 +2462,7 @@ namespace ObtaTia
                     response = reader.ReadToEnd();
                 if (response != "OK")
                 {
-                    inActive = false;
+                    isWaitingForClient = false;
 
                     linearLayout.RemoveAllViews();
                     linearLayout.AddView(ViewHome);
@@ -2493,7 +2493,7 @@ namespace ObtaTia
             catch (Exception ex)
             {
 
-                inActive = false;
+                isWaitingForClient = false;
                 Exist = false;
 
                 linearLayout.RemoveAllViews();
@@ -2537,7 +2537,7 @@ namespace ObtaTia
 
         private void RestoreWork()
         {
-            isNeadStop = false;
+            isNeedStop = false;
             llStartWorkOnMainView.Visibility = ViewStates.Invisible;
             ll_CancelRestoreWorkOnMainView.Visibility = ViewStates.Visible;
 
@@ -2584,7 +2584,7 @@ namespace ObtaTia
             //Выполняем интерфейсные обновления в потоке UI
             RunOnUiThread(() =>
             {
-                isNeadStop = false;
+                isNeedStop = false;
                 llStartWorkOnMainView.Visibility = ViewStates.Visible;
                 llStartWorkOnMainView.Enabled = true;
                 ll_CancelRestoreWorkOnMainView.Visibility = ViewStates.Invisible;
@@ -2595,7 +2595,7 @@ namespace ObtaTia
 
         private void ExitProc1()
         {
-            isNeadStop = false;
+            isNeedStop = false;
             llStartWorkOnMainView.Visibility = ViewStates.Visible;
             llStartWorkOnMainView.Enabled = true;
             ll_CancelRestoreWorkOnMainView.Visibility = ViewStates.Invisible;
@@ -2612,7 +2612,7 @@ namespace ObtaTia
             llStartWorkOnMainView.Enabled = false;
             llStartWorkOnMainView.Visibility = ViewStates.Invisible;
 
-            inActive = true;
+            isWaitingForClient = true;
 
             //Выполняем интерфейсные обновления в потоке UI
             RunOnUiThread(() =>
@@ -2625,7 +2625,7 @@ namespace ObtaTia
 
                 mApplicationStateHelper.WorkStart();
 
-                isNeadRestoreWorkWithTicket = true;
+                isNeedRestoreWorkWithTicket = true;
                 CheckWorkWithTicket();
             });
 
@@ -2645,7 +2645,7 @@ namespace ObtaTia
             {
                 CallClient(true);
             }
-            isNeadRestoreWorkWithTicket = false;
+            isNeedRestoreWorkWithTicket = false;
             doRestoreWork = false;
         }
 
