@@ -25,7 +25,7 @@ namespace ObtaTia
         public string pos;
         public bool bar;
         bool isWaitingForClient;
-        public List<string> myArr = new List<string>();
+        public List<string> windowNumbers = new List<string>();
 
         TextView textViewLogin;
 
@@ -97,7 +97,7 @@ namespace ObtaTia
         int seconds;
         DateTime dateTime;
 
-        List<UserData> list12;
+        List<UserData> shownItems;
         List<UserData> list; 
         Spinner spinner;
         List<string> myArr2 = new List<string>();
@@ -238,7 +238,7 @@ namespace ObtaTia
             View ViewListItem = myInflater.Inflate(Resource.Layout.ListItem, null);
             ViewReason = myInflater.Inflate(Resource.Layout.EndReason, null);
 
-            string sdCardPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+            string documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
             TextView textView45 = ViewStart.FindViewById<TextView>(Resource.Id.checkView1);
 
@@ -321,7 +321,7 @@ namespace ObtaTia
 
 
             System.Console.WriteLine("Консоль работает");
-            while (!File.Exists(sdCardPath + "/SettingsApp31.xml"))
+            while (!File.Exists(documentsPath + "/SettingsApp31.xml"))
             {
                 textView45.SetTextColor(Android.Graphics.Color.Rgb(30, 146, 230));
                 await Task.Delay(35);
@@ -427,7 +427,7 @@ namespace ObtaTia
             myArr2 = new List<string>();
             identiData = new IdentiData();
             list = new List<UserData>();
-            list12 = new List<UserData>();
+            shownItems = new List<UserData>();
 
             llStart.Click += LlStart_Click;
             llEnd.Click += LlEnd_Click;
@@ -686,8 +686,8 @@ namespace ObtaTia
         public override void OnBackPressed()
         {
             bar = true;
-            SlideMenuLayout mase_mn = FindViewById<SlideMenuLayout>(Resource.Id.slideMenuLayout);
-            mase_mn.OpenLeftSlide();
+            SlideMenuLayout slideMenu = FindViewById<SlideMenuLayout>(Resource.Id.slideMenuLayout);
+            slideMenu.OpenLeftSlide();
         }
 
         public void OnInternetConnectionChanged(bool isConnected, string message)
@@ -1665,22 +1665,22 @@ namespace ObtaTia
 
                     if (resp != "OK")
                     {
-                        List<IdNameData> myDeserializedClass = JsonConvert.DeserializeObject<List<IdNameData>>(resp);
+                        List<IdNameData> visitResults = JsonConvert.DeserializeObject<List<IdNameData>>(resp);
 
-                        list12.Clear();
+                        shownItems.Clear();
                         list.Clear();
-                        if (myDeserializedClass != null && myDeserializedClass.Count != 0)
+                        if (visitResults != null && visitResults.Count != 0)
                         {
-                            foreach (var item in myDeserializedClass)
+                            foreach (var item in visitResults)
                             {
                                 list.Add(new UserData() { Name = item.ID });
-                                list12.Add(new UserData() { Login = item.Name });
+                                shownItems.Add(new UserData() { Login = item.Name });
                             }
 
                             textViewLogin.Gravity = GravityFlags.Center;
                             listView2.ItemClick -= ListView2_ItemClick;
                             listView2.ItemClick += ListView2_ItemClick;
-                            listView2.Adapter = new CustomListAdapter(this, list12);
+                            listView2.Adapter = new CustomListAdapter(this, shownItems);
                         }
                     }
                 }
@@ -1767,7 +1767,7 @@ namespace ObtaTia
                 {
                     isStartedWork = false;
                 }
-                myArr.Clear();
+                windowNumbers.Clear();
                 myArr2.Clear();
             }
         }
@@ -1784,7 +1784,7 @@ namespace ObtaTia
                 {
                     isStartedWork = false;
                 }
-                myArr.Clear();
+                windowNumbers.Clear();
                 myArr2.Clear();
             }
         }
@@ -1801,7 +1801,7 @@ namespace ObtaTia
                 {
                     isStartedWork = false;
                 }
-                myArr.Clear();
+                windowNumbers.Clear();
                 myArr2.Clear();
             }
         }
@@ -1810,7 +1810,7 @@ namespace ObtaTia
         {
             if ((CurrentView == ViewPatientProcessing) && (check1.Checked == true))
             {
-                myArr.Clear();
+                windowNumbers.Clear();
                 myArr2.Clear();
                 try
                 {
@@ -1836,7 +1836,7 @@ namespace ObtaTia
 
                     string[] vs = resp.Split('[', '\\', '"', ',', '\\', '"');
 
-                    myArr.Clear();
+                    windowNumbers.Clear();
 
                     if (vs.Length == 0)
                     {
@@ -1848,11 +1848,11 @@ namespace ObtaTia
                         {
                             if (vs[i] != NumberWindow)
                             {
-                                myArr.Add(vs[i]);
+                                windowNumbers.Add(vs[i]);
                             }
                         }
 
-                        if (myArr == null || myArr.Count == 0)
+                        if (windowNumbers == null || windowNumbers.Count == 0)
                         {
                             spinner.Visibility = ViewStates.Invisible;
                             buttonTransfer.Visibility = ViewStates.Invisible;
@@ -1879,18 +1879,18 @@ namespace ObtaTia
                             buttonTransfer.Visibility = ViewStates.Visible;
 
                             //добавляем нашему спиннеру стиль воображуля
-                            var arrayutAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, myArr);
+                            var arrayAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, windowNumbers);
 
-                            arrayutAdapter.SetDropDownViewResource(Resource.Layout.transferspinner);
+                            arrayAdapter.SetDropDownViewResource(Resource.Layout.transferspinner);
 
                             spinner.SetBackgroundColor(Android.Graphics.Color.Rgb(28, 138, 219));
-                            spinner.Adapter = arrayutAdapter;
+                            spinner.Adapter = arrayAdapter;
 
                             //обновляем наш спинер
                             var spinnerListener = new OnSpinnerItemSelectedListener(this.sWakeLock, Window.DecorView);
                             spinner.OnItemSelectedListener = spinnerListener;
 
-                            myArr.Clear();
+                            windowNumbers.Clear();
                         }
                     }
 
@@ -1969,14 +1969,14 @@ namespace ObtaTia
 
         private void ShowNoFreeWindows()
         {
-            myArr.Add("Нет свободных окон");
-            var arrayutAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, myArr);
-            arrayutAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerItem);
+            windowNumbers.Add("Нет свободных окон");
+            var arrayAdapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, windowNumbers);
+            arrayAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerItem);
 
             spinner.SetBackgroundColor(Android.Graphics.Color.Rgb(28, 138, 219));
-            spinner.Adapter = arrayutAdapter;
+            spinner.Adapter = arrayAdapter;
 
-            myArr.Clear();
+            windowNumbers.Clear();
             isWaitingForClient = true;
         }
 
@@ -2272,20 +2272,20 @@ namespace ObtaTia
                 using (var reader = new StreamReader(response.GetResponseStream()))
                     resp = reader.ReadToEnd();
 
-                list12.Clear();
+                shownItems.Clear();
                 list.Clear();
                 if(resp!="OK")
                 {
-                    List<UserData> myDeserializedClass1 = JsonConvert.DeserializeObject<List<UserData>>(resp);
+                    List<UserData> users = JsonConvert.DeserializeObject<List<UserData>>(resp);
 
-                    if (myDeserializedClass1 != null)
-                        foreach (var item in myDeserializedClass1)
+                    if (users != null)
+                        foreach (var item in users)
                         {
                             list.Add(item);
-                            list12.Add(item);
+                            shownItems.Add(item);
                         }
 
-                    CustomListAdapter customListAdapter = new CustomListAdapter(this, list12);
+                    CustomListAdapter customListAdapter = new CustomListAdapter(this, shownItems);
 
                     listView.Adapter = customListAdapter;
                     listView.OnItemClickListener = new UserItemClickListener(this); 
@@ -2399,7 +2399,7 @@ namespace ObtaTia
 
         private void SelectUser()
         {
-            ObtaTia.Helper.Settings.Pos = list12[ItemNum.SelectOne].Login;
+            ObtaTia.Helper.Settings.Pos = shownItems[ItemNum.SelectOne].Login;
             UserData selectedUser = list[ItemNum.SelectOne];
             isWaitingForClient = true;
             identiData.Operator = selectedUser.Name;
