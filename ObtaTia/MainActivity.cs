@@ -819,10 +819,9 @@ namespace ObtaTia
 
                                 if (doRestoreWork)
                                 {
-                                    Java.Util.Timer timerForStartButtons = buttonsTimer;
                                     pbLoadingStart.Visibility = ViewStates.Visible;
                                     llStartLayoutWithButtons.Visibility = ViewStates.Invisible;
-                                    timerForStartButtons.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
+                                    buttonsTimer.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
                                 }
 
                                 if (isWaitingForClient)
@@ -919,10 +918,9 @@ namespace ObtaTia
         {
             linearLayout.AddView(ViewNumberCall);
             string resp;
-            Java.Util.Timer timerForStartButtons = buttonsTimer;
             pbLoadingStart.Visibility = ViewStates.Visible;
             llStartLayoutWithButtons.Visibility = ViewStates.Invisible;
-            timerForStartButtons.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
+            buttonsTimer.Schedule(new ButtonEnablingTask(pbLoadingStart, llStartLayoutWithButtons, true), 3000);
             try
             {
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + ip + "/operator/repeatcall/");
@@ -1023,8 +1021,7 @@ namespace ObtaTia
 
             sWakeLock.Acquire();
             View decorView = Window.DecorView;
-            var uiOptions = (int)decorView.SystemUiVisibility;
-            int newUiOptions = (int)uiOptions;
+            int newUiOptions = (int)decorView.SystemUiVisibility;
             newUiOptions |= (int)SystemUiFlags.LowProfile;
             newUiOptions |= (int)SystemUiFlags.HideNavigation;
             newUiOptions |= (int)SystemUiFlags.Immersive;
@@ -1240,8 +1237,7 @@ namespace ObtaTia
 
             sWakeLock.Acquire();
             View decorView = Window.DecorView;
-            var uiOptions = (int)decorView.SystemUiVisibility;
-            int newUiOptions = (int)uiOptions;
+            int newUiOptions = (int)decorView.SystemUiVisibility;
             newUiOptions |= (int)SystemUiFlags.LowProfile;
             newUiOptions |= (int)SystemUiFlags.HideNavigation;
             newUiOptions |= (int)SystemUiFlags.Immersive;
@@ -1314,11 +1310,10 @@ namespace ObtaTia
                         linearLayout.AddView(ViewPatientProcessing);
 
                         //Устанавливаем timer на разблокирование кнопок 
-                        Java.Util.Timer timerForPatientProcessingButtons = buttonsTimer;
                         pbLoading.Visibility = ViewStates.Visible;
                         llPatientProcessingButtons.Visibility = ViewStates.Invisible;
                         //Первый параметр делегат, второй время ожидания в милисекундах (3000)
-                        timerForPatientProcessingButtons.Schedule(new ButtonEnablingTask(pbLoading, llPatientProcessingButtons, true), 3000);
+                        buttonsTimer.Schedule(new ButtonEnablingTask(pbLoading, llPatientProcessingButtons, true), 3000);
 
                         TextView textViewNumber = FindViewById<TextView>(Resource.Id.Numb);
                         TextView textViewService = FindViewById<TextView>(Resource.Id.Serv);
@@ -1527,8 +1522,7 @@ namespace ObtaTia
 
             sWakeLock.Acquire();
             View decorView = Window.DecorView;
-            var uiOptions = (int)decorView.SystemUiVisibility;
-            int newUiOptions = (int)uiOptions;
+            int newUiOptions = (int)decorView.SystemUiVisibility;
             newUiOptions |= (int)SystemUiFlags.LowProfile;
             newUiOptions |= (int)SystemUiFlags.HideNavigation;
             newUiOptions |= (int)SystemUiFlags.Immersive;
@@ -1762,8 +1756,7 @@ namespace ObtaTia
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
-                bool hh = EndClientService("POST", null, "/operator/getvisitresults");
-                if (hh)
+                if (EndClientService("POST", null, "/operator/getvisitresults"))
                 {
                     isStartedWork = false;
                 }
@@ -1779,8 +1772,7 @@ namespace ObtaTia
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
-                bool hh = EndClientService("POST", null, "/operator/getvisitresults");
-                if (hh)
+                if (EndClientService("POST", null, "/operator/getvisitresults"))
                 {
                     isStartedWork = false;
                 }
@@ -1796,8 +1788,7 @@ namespace ObtaTia
             {
                 textViewLogin.Gravity = GravityFlags.Center;
                 CurrentView = ViewReason;
-                bool hh = EndClientService("POST", null, "/operator/getvisitresults");
-                if (hh)
+                if (EndClientService("POST", null, "/operator/getvisitresults"))
                 {
                     isStartedWork = false;
                 }
@@ -2171,8 +2162,7 @@ namespace ObtaTia
 
             sWakeLock.Acquire();
             View decorView = Window.DecorView;
-            var uiOptions = (int)decorView.SystemUiVisibility;
-            int newUiOptions = (int)uiOptions;
+            int newUiOptions = (int)decorView.SystemUiVisibility;
             newUiOptions |= (int)SystemUiFlags.LowProfile;
             newUiOptions |= (int)SystemUiFlags.HideNavigation;
             newUiOptions |= (int)SystemUiFlags.Immersive;
@@ -2677,14 +2667,12 @@ namespace ObtaTia
             public void OnClick(View v)
             {
                 _wl.Acquire();
-                View decorView = _decorView;
-                var uiOptions = (int)decorView.SystemUiVisibility;
-                int newUiOptions = (int)uiOptions;
+                int newUiOptions = (int)_decorView.SystemUiVisibility;
                 newUiOptions |= (int)SystemUiFlags.LowProfile;
                 newUiOptions |= (int)SystemUiFlags.HideNavigation;
                 newUiOptions |= (int)SystemUiFlags.Immersive;
                 newUiOptions |= (int)SystemUiFlags.ImmersiveSticky;
-                decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
+                _decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
             }
         }
 
@@ -2702,27 +2690,23 @@ namespace ObtaTia
             public void OnItemSelected(AdapterView parent, View view, int position, long id)
             {
                 _wl.Acquire();
-                View decorView = _decorView;
-                var uiOptions = (int)decorView.SystemUiVisibility;
-                int newUiOptions = (int)uiOptions;
+                int newUiOptions = (int)_decorView.SystemUiVisibility;
                 newUiOptions |= (int)SystemUiFlags.LowProfile;
                 newUiOptions |= (int)SystemUiFlags.HideNavigation;
                 newUiOptions |= (int)SystemUiFlags.Immersive;
                 newUiOptions |= (int)SystemUiFlags.ImmersiveSticky;
-                decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
+                _decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
             }
 
             public void OnNothingSelected(AdapterView parent)
             {
                 _wl.Acquire();
-                View decorView = _decorView;
-                var uiOptions = (int)decorView.SystemUiVisibility;
-                int newUiOptions = (int)uiOptions;
+                int newUiOptions = (int)_decorView.SystemUiVisibility;
                 newUiOptions |= (int)SystemUiFlags.LowProfile;
                 newUiOptions |= (int)SystemUiFlags.HideNavigation;
                 newUiOptions |= (int)SystemUiFlags.Immersive;
                 newUiOptions |= (int)SystemUiFlags.ImmersiveSticky;
-                decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
+                _decorView.SystemUiVisibility = (StatusBarVisibility)newUiOptions;
             }
         }
 

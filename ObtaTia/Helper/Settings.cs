@@ -84,10 +84,7 @@ namespace ObtaTia.Helper
                 var serializer = new XmlSerializer(typeof(Settings));
                 using (Stream reader = new FileStream(file, FileMode.Open))
                 {
-                    Settings setting = new Settings();
-                    setting = (Settings)serializer.Deserialize(reader);
-                    reader.Close();
-                    return setting;
+                    return (Settings)serializer.Deserialize(reader);
                 }
             }
             catch (System.Exception)
