@@ -21,21 +21,21 @@ namespace ObtaTia
         private bool isEnable = false;
         private ProgressBar pbLoading;
         private LinearLayout llPatientProcessingButtons;
-        private bool v;
+        private bool showButtons;
 
-        public ButtonEnablingTask(ProgressBar pbLoading, LinearLayout llPatientProcessingButtons, bool v)
+        public ButtonEnablingTask(ProgressBar pbLoading, LinearLayout llPatientProcessingButtons, bool showButtons)
         {
             this.pbLoading = pbLoading;
             this.llPatientProcessingButtons = llPatientProcessingButtons;
-            this.v = v;
+            this.showButtons = showButtons;
         }
 
         public override void Run()
         {
             try
             {
-                llPatientProcessingButtons.Visibility = v ? ViewStates.Visible : ViewStates.Invisible;
-                pbLoading.Visibility = !v ? ViewStates.Visible : ViewStates.Invisible;
+                llPatientProcessingButtons.Visibility = showButtons ? ViewStates.Visible : ViewStates.Invisible;
+                pbLoading.Visibility = !showButtons ? ViewStates.Visible : ViewStates.Invisible;
             }
             catch (Exception e)
             {
@@ -43,8 +43,8 @@ namespace ObtaTia
                 {
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                     {
-                        llPatientProcessingButtons.Visibility = v ? ViewStates.Visible : ViewStates.Invisible;
-                        pbLoading.Visibility = !v ? ViewStates.Visible : ViewStates.Invisible;
+                        llPatientProcessingButtons.Visibility = showButtons ? ViewStates.Visible : ViewStates.Invisible;
+                        pbLoading.Visibility = !showButtons ? ViewStates.Visible : ViewStates.Invisible;
                     });
                 }
                 catch (Exception ee)
