@@ -410,7 +410,7 @@ namespace ObtaTia
             ButtonBack = ViewSetting.FindViewById<Button>(Resource.Id.ButtonBack);
             Button ButtonBacc = ViewTransfer.FindViewById<Button>(Resource.Id.ButtonBacctr);
             Button ButtonBacc1 = ViewReason.FindViewById<Button>(Resource.Id.ButtonBacc1);
-            Button buttonVisitTransferCancel = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonTransfer);
+            Button buttonEndWithResult = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonTransfer);
             ButtonNextWindow = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonNextWindow);
             Button buttonClientReception = ViewPatientProcessing.FindViewById<Button>(Resource.Id.ButtonEnd);
             ImageView repeatBtn = ViewPatientProcessing.FindViewById<ImageView>(Resource.Id.repeatBtn);
@@ -442,7 +442,7 @@ namespace ObtaTia
 
             buttonTransfer.Click += TransferAsync;
 
-            buttonVisitTransferCancel.Click += ButtonVisitTransferCancel_Click;
+            buttonEndWithResult.Click += ButtonEndWithResult_Click;
             buttonClientReception.Click += ButtonClientReception_Click;
             ButtonNextWindow.Click += ButtonNextWindow_Click;
             ButtonSet.Click += ButtonSet_Click;
@@ -1750,7 +1750,7 @@ namespace ObtaTia
         }
         #endregion
 
-        private async void ButtonVisitTransferCancel_Click(object d, EventArgs e)
+        private async void ButtonEndWithResult_Click(object d, EventArgs e)
         {
             if (CurrentView == ViewPatientProcessing)
             {
